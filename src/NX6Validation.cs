@@ -1,0 +1,84 @@
+using System.Windows.Forms;
+
+using EDUIRes;
+using PanelDefinition;
+using EDUIWorkflowInterfaces;
+
+
+namespace Validation
+{
+    /// <summary>
+    /// Holds only static members; the private constructor blocks instances, so callers reach these
+    /// hooks through the class itself. Every hook here accepts or leaves alone whatever it is
+    /// given.
+    /// </summary>
+    public class NX6Validation
+    {
+        // Just the constructor so nothing can use this class.
+        private NX6Validation() { }
+        /// <summary>
+        /// public static string PanelTypeID
+        /// 
+        /// This is the type ID of the panel this validation applies to.
+        /// </summary>
+        public static string PanelTypeID
+        {
+            // The panel type ID is returned as a string, not a number, so it is matched against
+            // the other hooks by its exact text.
+            get
+            {
+                // This must stay different from the IDs returned by the other validation classes,
+                // or two hooks would claim the same panel type.
+                return "130";
+            }
+        }
+
+         /// <summary>
+        /// public static bool Validate( PanelDefinition.IObjectInstance obj, PanelDefinition.IPanelInstance panel, bool showErrors )
+        /// 
+        /// Validation function for calling this DLL
+        ///</summary>
+        /// <param name="obj">obj ( PanelDefinition.IObjectInstance obj ) - This parameter is the object being changed</param>
+        /// <param name="panel">panel( PanelDefinition.IPanelInstance panel ) - This parameter is the object's panel</param>
+        ///
+        /// <returns> true - the default</returns>
+        /// 
+        public static bool Validate(PanelDefinition.IObjectInstance obj, PanelDefinition.IPanelInstance panel, bool showErrors)
+        {
+            // Always accepts the change, whether or not showErrors is set, and never reads obj or
+            // panel, so a null for either is harmless here.
+            return true;
+        }
+        /// <summary>
+        /// public static void ValidateAccount( IPanelAccount panelAccount )
+        /// 
+        /// This is the typical validation entry point for account profile panels.
+        /// </summary>
+        /// <param name="panelAccount">panelAccount ( EDUIWorkflowInterfaces.IPanelAccount panelAccount ) - This is the calling account profile interface.</param>
+        public static void ValidateAccount(EDUIWorkflowInterfaces.IPanelAccount panelAccount)
+        {
+        }
+
+        /// <summary>
+        /// Empty body: every property stays accessible whatever rights oUserRights holds, and null
+        /// arguments are never touched.
+        /// </summary>
+        public static void LimitPropertyAccess(IPanelInstance panelDetails, IUserRights oUserRights)
+        {
+        }
+
+        /// <summary>
+        /// private static void ShowErrorMessage( string text )
+        /// 
+        /// This is a typical Error Message box
+        /// </summary>
+        /// <param name="text">Error Message Text</param>
+        static void ShowErrorMessage(string text)
+        {
+            // The box title is loaded from resources on every call, so a missing
+            // VALIDATION_INVALIDVALUE string affects only the title, not the message text.
+            MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        }
+
+    }
+}
