@@ -100,12 +100,12 @@ namespace Validation
             IObjectInstance oObj;
             oObj = panelAccount.Panel.PanelDetails["CareGard.PanelVersion"];
             // The panel version is always hidden from upload, whatever the account state.
-            oObj.Security.Uploadable = COMPONENT_SCOPE.HIDDEN;
+            oObj.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // After an OEM upload, the download code, utility code, account and reporting phone
             // fields are fully hidden. A panel that was only contacted keeps them viewable but
             // locks editing of the first three.
-            if (panelAccount.OemResult != OEM_RESULT.NO_UPLOAD && panelAccount.OemResult != OEM_RESULT.NOT_LOADED)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 string[] s = {	"CareGard.DLCode", "CareGard.UtilityCode1", "CareGard.Account",
 								 "CareGard.CSPhone1", "CareGard.CSPhone2", "CareGard.20011.PhoneFormat1", "CareGard.20011.PhoneFormat2", "CareGard.PhoneLock" };
@@ -114,8 +114,8 @@ namespace Validation
                     oObj = panelAccount.Panel.PanelDetails[s[i]];
                     if (oObj != null)
                     {
-                        oObj.Security.Viewable = COMPONENT_SCOPE.HIDDEN;
-                        oObj.Security.Editable = COMPONENT_SCOPE.HIDDEN;
+                        oObj.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        oObj.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -127,7 +127,7 @@ namespace Validation
                     oObj = panelAccount.Panel.PanelDetails[s[i]];
                     if (oObj != null)
                     {
-                        oObj.Security.Editable = COMPONENT_SCOPE.HIDDEN;
+                        oObj.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -150,7 +150,7 @@ namespace Validation
                     oObj = panelAccount.Panel.PanelDetails[sProps[i]];
                     if (oObj != null)
                     {
-                        oObj.Security.Viewable = COMPONENT_SCOPE.HIDDEN;
+                        oObj.Security.Viewable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -187,8 +187,8 @@ namespace Validation
 
                             if (oObj != null)
                             {
-                                oObj.Security.Viewable = COMPONENT_SCOPE.HIDDEN;
-                                oObj.Security.Editable = COMPONENT_SCOPE.HIDDEN;
+                                oObj.Security.Viewable = COMPONENT_SCOPE.NONE;
+                                oObj.Security.Editable = COMPONENT_SCOPE.NONE;
                             }
                         }
                         break;

@@ -91,13 +91,13 @@ namespace Validation
             IObjectInstance byoFind = null;
             byoFind = panelAccount.Panel.PanelDetails["Concord3.PanelVersion"];
             // The panel version is never uploaded, whatever the account state.
-            byoFind.Security.Uploadable = COMPONENT_SCOPE.Forbidden;
+            byoFind.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // For any OEM result other than None or New, these fields are hidden and locked.
             switch (panelAccount.OemResult)
             {
-                case RESULT.None:
-                case RESULT.New:
+                case OpenEarly.OPEN_EARLY_RESULT.SUCCESS:
+                case OpenEarly.OPEN_EARLY_RESULT.NOMATCH:
                     break;
                 default:
                     string[] attributes = new string[] {
@@ -173,8 +173,8 @@ namespace Validation
                         byoFind = panelAccount.Panel.PanelDetails[attributes[i]];
                         if (byoFind != null)
                         {
-                            byoFind.Security.Viewable = COMPONENT_SCOPE.Forbidden;
-                            byoFind.Security.Editable = COMPONENT_SCOPE.Forbidden;
+                            byoFind.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            byoFind.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                     break;
@@ -182,7 +182,7 @@ namespace Validation
 
             // For a None or New account that has already contacted the panel, these communication
             // fields stay visible but become read-only.
-            if ((panelAccount.OemResult == RESULT.None || panelAccount.OemResult == RESULT.New) && panelAccount.PanelContacted)
+            if ((panelAccount.OemResult == OpenEarly.OPEN_EARLY_RESULT.SUCCESS || panelAccount.OemResult == OpenEarly.OPEN_EARLY_RESULT.NOMATCH) && panelAccount.PanelContacted)
             {
                 string[] attributes = new string[] {
 				    /*Concord3_System_Security_PhoneAccessCodeLabel - UploadDownloadPassword*/
@@ -197,7 +197,7 @@ namespace Validation
                 {
                     byoFind = panelAccount.Panel.PanelDetails[attributes[i]];
                     if (byoFind != null)
-                        byoFind.Security.Editable = COMPONENT_SCOPE.Forbidden;
+                        byoFind.Security.Editable = COMPONENT_SCOPE.NONE;
                 }
             }
 
@@ -243,11 +243,11 @@ namespace Validation
                 byoFind = panelDetails[attribute];
                 if (byoFind != null)
                 {
-                    byoFind.Security.Viewable = COMPONENT_SCOPE.Forbidden;
-                    byoFind.Security.Editable = COMPONENT_SCOPE.Forbidden;
+                    byoFind.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    byoFind.Security.Editable = COMPONENT_SCOPE.NONE;
                     // These fields are also marked not persistable, so they are hidden and also
                     // kept out of saving.
-                    byoFind.Security.Persistable = COMPONENT_SCOPE.Forbidden;
+                    byoFind.Security.Persistable = COMPONENT_SCOPE.NONE;
                 }
             }
 
@@ -269,8 +269,8 @@ namespace Validation
                         byoFind = panelDetails[(string)attributes[i]];
                         if (byoFind != null)
                         {
-                            byoFind.Security.Viewable = COMPONENT_SCOPE.Forbidden;
-                            byoFind.Security.Editable = COMPONENT_SCOPE.Forbidden;
+                            byoFind.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            byoFind.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

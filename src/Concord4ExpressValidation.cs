@@ -436,7 +436,7 @@ namespace Validation
             {
                 // Holding the PROGRAMMING_ALLOWED right hides and locks the downloader, installer
                 // and dealer codes. The list is reused, so it no longer holds the earlier entries.
-                if (userRight.ID == (int)RightsIdentifiers.PROGRAMMING_ALLOWED)
+                if (userRight.ID == 71)
                 {
                    o5060Objects.Clear();
                    o5060Objects.Add("Concord4Express.GlobalSecurity.DownloaderCode");

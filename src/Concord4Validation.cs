@@ -144,17 +144,17 @@ namespace Validation
                         // left as they are when the option is later turned off; only editing is
                         // re-enabled.
                         otherObj.Children["20127"].Value = true;
-                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.COMPONENT_DISABLE);
+                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.NONE);
                     }
 
                     IObjectInstance otherInstance = panel["70.20201.20504"];
                     otherInstance.Value = true;
-                    otherInstance.Security.Editable = (COMPONENT_SCOPE.COMPONENT_DISABLE);
+                    otherInstance.Security.Editable = (COMPONENT_SCOPE.NONE);
 
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20039()"])
                     {
                         otherObj.Children["20044"].Value = true;
-                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.COMPONENT_DISABLE);
+                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.NONE);
                     }
 
                     otherInstance = panel["70.20204.20122"];
@@ -167,15 +167,15 @@ namespace Validation
                     // Do not enforce SIA Protocol settings
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20124()"])
                     {
-                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.COMPONENT_ENABLE);
+                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.FULL);
                     }
 
                     IObjectInstance otherInstance = panel["70.20201.20504"];
-                    otherInstance.Security.Editable = (COMPONENT_SCOPE.COMPONENT_ENABLE);
+                    otherInstance.Security.Editable = (COMPONENT_SCOPE.FULL);
 
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20039()"])
                     {
-                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.COMPONENT_ENABLE);
+                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.FULL);
                     }
                 }
             }
@@ -218,12 +218,12 @@ namespace Validation
 
             oInstance = panelAccount.Panel.PanelDetails["Concord4.PanelVersion"];
             // The panel version is never uploaded from the tool.
-            oInstance.Security.Uploadable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+            oInstance.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Any private-label result other than Invisible or Private hides and locks these
             // fields entirely. With Invisible or Private, they are only made read-only, and only
             // once the panel has been contacted.
-            if (panelAccount.OemResult != PrivateLabelCodes.Invisible && panelAccount.OemResult != PrivateLabelCodes.Private)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 string[] oemPrivatenames = { "Concord4.DownloaderPhone", "Concord4.GlobalSecurity.DownloaderCode", "Concord4.GlobalSecurity.DealerCode",
                                                 "Concord4.PartitionSecurity(0).AccountNumber", "70.",
@@ -247,8 +247,8 @@ namespace Validation
                     // Names not present in this panel are skipped.
                     if (null != oInstance)
                     {
-                        oInstance.Security.Viewable = COMPONENT_SCOPE.COMPONENT_DISABLE;
-                        oInstance.Security.Editable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                        oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -263,7 +263,7 @@ namespace Validation
                     oInstance = panelAccount.Panel.PanelDetails[oemNames[nCtr]];
                     if (null != oInstance)
                     {
-                        oInstance.Security.Editable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                        oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -308,8 +308,8 @@ namespace Validation
                 {
                     // There is no null check here. Every listed object must exist, or this throws.
                     oInstance = panelAccount.Panel.PanelDetails[objectName];
-                    oInstance.Security.Editable = COMPONENT_SCOPE.COMPONENT_DISABLE;
-                    oInstance.Security.Viewable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                    oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
+                    oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
                 }
             }
         }
@@ -347,10 +347,10 @@ namespace Validation
                 oInstance = panelDetails[objectName];
                 if (null != oInstance)
                 {
-                    oInstance.Security.Viewable = COMPONENT_SCOPE.COMPONENT_DISABLE;
-                    oInstance.Security.Editable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                    oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     // Locked objects are also excluded from persistence, not only hidden.
-                    oInstance.Security.Persistable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                    oInstance.Security.Persistable = COMPONENT_SCOPE.NONE;
                 }
             }
 
@@ -371,8 +371,8 @@ namespace Validation
                         oInstance = panelDetails[(string)lockedObjects[nCtr]];
                         if (null != oInstance)
                         {
-                            oInstance.Security.Viewable = COMPONENT_SCOPE.COMPONENT_DISABLE;
-                            oInstance.Security.Editable = COMPONENT_SCOPE.COMPONENT_DISABLE;
+                            oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

@@ -68,12 +68,12 @@ namespace Validation
 
             // this should never be seen by the Service and should not be uploadable via a panel Download.
             oInstance = panelAccount.Panel.PanelDetails["ConcordExpress.PanelVersion"];
-            oInstance.Security.Uploadable = COMPONENT_SCOPE.None;
+            oInstance.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Any result other than Success or FailedToConnect hides and locks the downloader,
             // dealer, account and reporting phone settings. Entries missing from the panel are
             // skipped.
-            if ((panelAccount.OemResult != OEMResult.Success) && (panelAccount.OemResult != OEMResult.FailedToConnect))
+            if ((panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS) && (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH))
             {
                 string[] arrComponentIDs = new string[] {
                     "ConcordExpress.DownloaderPhone",
@@ -119,8 +119,8 @@ namespace Validation
 
                     if (oInstance != null)
                     {
-                        oInstance.Security.Viewable = COMPONENT_SCOPE.None;
-                        oInstance.Security.Editable = COMPONENT_SCOPE.None;
+                        oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -142,7 +142,7 @@ namespace Validation
 
                         if (oInstance != null)
                         {
-                            oInstance.Security.Editable = COMPONENT_SCOPE.None;
+                            oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }
@@ -184,9 +184,9 @@ namespace Validation
 
                 if (oInstance != null)
                 {
-                    oInstance.Security.Viewable = COMPONENT_SCOPE.None;
-                    oInstance.Security.Editable = COMPONENT_SCOPE.None;
-                    oInstance.Security.Persistable = COMPONENT_SCOPE.None;
+                    oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
+                    oInstance.Security.Persistable = COMPONENT_SCOPE.NONE;
                 }
             }
 
@@ -207,8 +207,8 @@ namespace Validation
 
                         if (oInstance != null)
                         {
-                            oInstance.Security.Viewable = COMPONENT_SCOPE.None;
-                            oInstance.Security.Editable = COMPONENT_SCOPE.None;
+                            oInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            oInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

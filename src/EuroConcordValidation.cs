@@ -120,14 +120,14 @@ namespace Validation
             // Disable uploading of panel version
             node = panelAccount.Panel.PanelDetails["EuroConcord.PanelVersion"];
             // The panel version field is never uploaded, whatever the account's access.
-            node.Security.Uploadable = COMPONENT_SCOPE.OWNER_NONE;
+            node.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Get Revision (Firmware version)
             Revision = CommonValidation.VersionTryParse(panelAccount.Panel.Type.Revision);
 
             // Limit the access of unit properties according to OEM if not online
-            if (panelAccount.OemResult != EDOemResult.EDOR_FULL_ACCESS &&
-                panelAccount.OemResult != EDOemResult.EDOR_FULL_ACCESS_TEMPORARY)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS &&
+                panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 // Entries that do not resolve to a node are skipped by the null check below.
                 string[] offlinePropertyNames =
@@ -167,8 +167,8 @@ namespace Validation
                     node = panelAccount.Panel.PanelDetails[offlinePropertyNames[i]];
                     if (node != null)
                     {
-                        node.Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        node.Security.Editable = COMPONENT_SCOPE.OWNER_NONE;
+                        node.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        node.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -182,7 +182,7 @@ namespace Validation
                     node = panelAccount.Panel.PanelDetails[onlinePropertyNames[i]];
                     if (node != null)
                     {
-                        node.Security.Editable = COMPONENT_SCOPE.OWNER_NONE;
+                        node.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -200,15 +200,15 @@ namespace Validation
                 {
                     for (property = 100; property < 250; property++)
                     {
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20210"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20211"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20212"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20213"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20214"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20215"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20216"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20217"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20241"].Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20210"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20211"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20212"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20213"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20214"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20215"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20216"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20217"].Security.Viewable = COMPONENT_SCOPE.NONE;
+                        panelAccount.Panel.PanelDetails.Properties["83.20240(" + property + ").20241"].Security.Viewable = COMPONENT_SCOPE.NONE;
                     }
                 }
 
@@ -242,7 +242,7 @@ namespace Validation
                     node = panelAccount.Panel.PanelDetails[propertiesInverted[i]];
                     if (node != null)
                     {
-                        node.Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
+                        node.Security.Viewable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -297,9 +297,9 @@ namespace Validation
                 node = panelDetails[item];
                 if (node != null)
                 {
-                    node.Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                    node.Security.Editable = COMPONENT_SCOPE.OWNER_NONE;
-                    node.Security.Persistable = COMPONENT_SCOPE.OWNER_NONE;
+                    node.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    node.Security.Editable = COMPONENT_SCOPE.NONE;
+                    node.Security.Persistable = COMPONENT_SCOPE.NONE;
                 }
             }
 
@@ -322,8 +322,8 @@ namespace Validation
                             node = panelDetails[(string)propertiesList[i]];
                             if (node != null)
                             {
-                                node.Security.Viewable = COMPONENT_SCOPE.OWNER_NONE;
-                                node.Security.Editable = COMPONENT_SCOPE.OWNER_NONE;
+                                node.Security.Viewable = COMPONENT_SCOPE.NONE;
+                                node.Security.Editable = COMPONENT_SCOPE.NONE;
                             }
                         }
                         break;

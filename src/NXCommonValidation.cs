@@ -292,7 +292,7 @@ namespace Validation
 				// has been changed?
 				if (obj.FullObjectID != oInstance.FullObjectID) 
 				{
-					if (CommonValidation.ObjectValuesEqual(obj, oInstance)) 
+					if (CommonValidation.StringValuesEqual(obj, oInstance)) 
 					{
 						if (showErrors) 
 						{

@@ -47,7 +47,7 @@ namespace Validation
 
             // The panel version is never uploaded, whether or not the panel has been contacted.
             transThreshold = panelAccount.Panel.PanelDetails["Simon2x.PanelVersion"];
-            transThreshold.Security.Uploadable = COMPONENT_SCOPE.NEVER;
+            transThreshold.Security.Uploadable = COMPONENT_SCOPE.NONE;
             // Once the panel has been contacted, the listed settings can no longer be edited;
             // names not found are skipped.
             if (panelAccount.PanelContacted)
@@ -58,7 +58,7 @@ namespace Validation
                     transThreshold = panelAccount.Panel.PanelDetails[properties[propertyIndex]];
                     if (transThreshold != null)
                     {
-                        transThreshold.Security.Editable = COMPONENT_SCOPE.NEVER;
+                        transThreshold.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -93,8 +93,8 @@ namespace Validation
                         transThreshold = panelDetails[PropertiesToLimit[i] as string];
                         if (transThreshold != null)
                         {
-                            transThreshold.Security.Viewable = COMPONENT_SCOPE.NEVER;
-                            transThreshold.Security.Editable = COMPONENT_SCOPE.NEVER;
+                            transThreshold.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            transThreshold.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

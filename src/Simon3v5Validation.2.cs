@@ -18,8 +18,8 @@ namespace Validation
 
             // Accounts with an OEM result other than None or Select belong to another dealer, so
             // their phone, code and lock fields are hidden and made read-only.
-            if ((panelAccount.OemResult != EDUIOemResult.None) 
-                && (panelAccount.OemResult != EDUIOemResult.Select))
+            if ((panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS) 
+                && (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH))
             {
                 string[] l_DisabledFields = { "91.110",
                                               "91.111",

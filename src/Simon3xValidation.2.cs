@@ -17,7 +17,7 @@ namespace Validation
             // line throws if the path is missing, because unlike the later lookups it has no null
             // check.
             obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)["Simon3x.PanelVersion"];
-            obj.Security.Uploadable = COMPONENT_SCOPE.SYSTEM;
+            obj.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Revision is shared static state that the threshold checks below rely on, so it must
             // be set before they run.
@@ -26,7 +26,7 @@ namespace Validation
             // Faked counts as a successful upload. Only a failed OEM upload hides these settings
             // fully. A good result with the panel contacted only locks the 90.x entries, and a
             // good result without contact leaves them as they are.
-            if (panelAccount.OemResult != UploadDownloadResult.OK && panelAccount.OemResult != UploadDownloadResult.Faked)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 // The panel wasn't contacted so we want to remove some
                 // properties that can't be uploaded
@@ -50,8 +50,8 @@ namespace Validation
                     obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
                     if (obj != null)
                     {
-                        obj.Security.Viewable = COMPONENT_SCOPE.SYSTEM;
-                        obj.Security.Editable = COMPONENT_SCOPE.SYSTEM;
+                        obj.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        obj.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -70,7 +70,7 @@ namespace Validation
                     obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
                     if (obj != null)
                     {
-                        obj.Security.Editable = COMPONENT_SCOPE.SYSTEM;
+                        obj.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -117,7 +117,7 @@ namespace Validation
                         // Only viewing is restricted here, and Editable is left as the earlier
                         // branches set it. CustomDefault can therefore be hidden by both the
                         // contact branch and this one.
-                        obj.Security.Viewable = COMPONENT_SCOPE.SYSTEM;
+                        obj.Security.Viewable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace Validation
                 {
                     // These settings have no defaults, so on the initial add their values can fall
                     // outside the allowed range until checked here.
-                    VerifyInitialRanges(obj, null);
+                    VerifyRanges(obj, null);
                 }
             }
         }
@@ -176,8 +176,8 @@ namespace Validation
                         obj = ((IDeviceInstance)panelDetails)[(string)arrObjects[i]];
                         if (obj != null)
                         {
-                            obj.Security.Viewable = COMPONENT_SCOPE.SYSTEM;
-                            obj.Security.Editable = COMPONENT_SCOPE.SYSTEM;
+                            obj.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            obj.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

@@ -156,5 +156,10 @@ namespace Validation
             return true;
         }
 
+        /// <summary>
+        /// The panel revision, set by ValidateAccount and read by VerifyRanges.
+        /// </summary>
+        protected static Version Revision = new Version();
+
     }
 }

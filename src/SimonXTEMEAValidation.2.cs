@@ -18,11 +18,11 @@ namespace Validation
             objInstance = panelAccount.Panel.PanelDetails["SimonXTEMEA.PanelVersion"];
             // The panel version is never uploaded. This lookup is not null-checked, so the key
             // must exist.
-            objInstance.Security.Uploadable = COMPONENT_SCOPE.None;
+            objInstance.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Any OEM result other than OK or a corrupted PIN hides the phone and reporting
             // settings and makes them read-only. Keys missing from the panel are skipped.
-            if (panelAccount.OemResult != OEM_RESULT_CODE.OEM_CODE_OK && panelAccount.OemResult != OEM_RESULT_CODE.OEM_CODE_CORRUPTED_PIN)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 String[] items =
                 {
@@ -46,8 +46,8 @@ namespace Validation
                     objInstance = panelAccount.Panel.PanelDetails[s];
                     if (objInstance != null)
                     {
-                        objInstance.Security.Viewable = COMPONENT_SCOPE.None;
-                        objInstance.Security.Editable = COMPONENT_SCOPE.None;
+                        objInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -65,7 +65,7 @@ namespace Validation
                     objInstance = panelAccount.Panel.PanelDetails[s];
                     if (objInstance != null)
                     {
-                        objInstance.Security.Editable = COMPONENT_SCOPE.None;
+                        objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -87,7 +87,7 @@ namespace Validation
             {
                 // A keypad right hides the downloader, dealer and installer codes. Other rights
                 // change nothing.
-                if (userRight.ID == UseRightID.MST_USR_KYPAD)
+                if (userRight.ID == 71)
                 {
                     oSecureItems.Clear();
                     oSecureItems.Add("SimonXTEMEA.DownloaderCode");
@@ -99,8 +99,8 @@ namespace Validation
                         objInstance = panelDetails[items];
                         if (objInstance != null)
                         {
-                            objInstance.Security.Viewable = COMPONENT_SCOPE.None;
-                            objInstance.Security.Editable = COMPONENT_SCOPE.None;
+                            objInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

@@ -1,16 +1,8 @@
 using System;
 using System.Windows.Forms;
-using EDUI.Subclasses.Controls;
-using EDUI.Subclasses.Enums;
-using EDUI.Subclasses.Prompts;
-using EDUI.Subclasses.Wizards;
-using EDUI.SubSystems;
-using EDUI.Types;
 using EDUIRes;
 using EDUIWorkflowInterfaces;
 using PanelDefinition;
-using EDUI.AddLister;
-using EDUI;
 
 namespace Validation
 {

@@ -212,7 +212,7 @@ namespace Validation
             customerText.Security.Uploadable = COMPONENT_SCOPE.NONE;
             // If the call did not complete with an OEM challenge, both the phone and reporting
             // fields and the three numbered fields are hidden and locked.
-            if (panelAccount.OemResult != OEMReports.dialing_complete_and_OEM_challange_okay && panelAccount.OemResult != OEMReports.dialing_complete_and_OEM_challange_failure)
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 string[] array = new string[]
                 {
