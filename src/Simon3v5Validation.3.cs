@@ -12,6 +12,37 @@ namespace Validation
 	internal partial class Simon3v5Validation
 	{
 
+        public static string PanelTypeID
+        {
+            get { return "91"; }
+        }
+
+        /// <summary>
+        /// Codes and sensor IDs are checked for clashes; every other setting goes to VerifyRanges,
+        /// which corrects the related settings in place, and is accepted.
+        /// </summary>
+        public static bool Validate(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+        {
+            switch (obj.FullObjectName)
+            {
+                case "Simon3V5.RegularCodes(0).UserCodeCode":
+                case "Simon3V5.RegularCodes(1).UserCodeCode":
+                case "Simon3V5.RegularCodes(2).UserCodeCode":
+                case "Simon3V5.RegularCodes(3).UserCodeCode":
+                case "Simon3V5.RegularCodes(4).UserCodeCode":
+                case "Simon3V5.SpecificCodes.PanicCode":
+                case "Simon3V5.SpecificCodes.SystemMasterCode":
+                    return IsCodeValid(obj, panel, showErrors);
+                case "Simon3V5.DealerCode":
+                case "Simon3V5.InstallerCode":
+                    return AreSpecialCodesValid(obj, panel, showErrors);
+            }
+            if (obj.FullObjectName.StartsWith("Simon3V5.Sensors(") && obj.FullObjectName.EndsWith(").SensorID"))
+                return IsSensorValid(obj, panel, showErrors);
+            VerifyRanges(obj, panel);
+            return true;
+        }
+
         /// <summary>
         /// Rejects obj if another sensor on the panel has an equal SensorID string. Returns true
         /// when the sensor array is missing or empty.

@@ -9,6 +9,34 @@ namespace Validation
 {
     partial class Simon3xValidation
     {
+        public static string PanelTypeID
+        {
+            get { return "90"; }
+        }
+
+        /// <summary>
+        /// Codes are checked for clashes and length; every other setting goes to VerifyRanges,
+        /// which rejects a value the panel revision cannot take.
+        /// </summary>
+        public static bool Validate(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+        {
+            switch (obj.FullObjectName)
+            {
+                case "Simon3x.RegularCodes(0).UserCodeCode":
+                case "Simon3x.RegularCodes(1).UserCodeCode":
+                case "Simon3x.RegularCodes(2).UserCodeCode":
+                case "Simon3x.RegularCodes(3).UserCodeCode":
+                case "Simon3x.RegularCodes(4).UserCodeCode":
+                case "Simon3x.SpecificCodes.PanicCode":
+                case "Simon3x.SpecificCodes.SystemMasterCode":
+                    return IsCodeValid(obj, panel, showErrors);
+                case "Simon3x.DealerCode":
+                case "Simon3x.InstallerCode":
+                    return AreSpecialCodesValid(obj, panel, showErrors);
+            }
+            return VerifyRanges(obj, panel);
+        }
+
         public static void ValidateAccount(IPanelAccount panelAccount)
         {
             IObjectInstance obj = null;

@@ -11,6 +11,40 @@ namespace Validation
 {
 	static partial class SimonXTEMEAValidation
 	{
+		public static string PanelTypeID
+		{
+			get { return "51"; }
+		}
+
+		/// <summary>
+		/// Codes and sensor IDs are checked for clashes; every other setting goes to VerifyRanges,
+		/// which corrects the related settings in place, and is accepted.
+		/// </summary>
+		public static bool Validate(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+		{
+			switch (obj.FullObjectName)
+			{
+				case "SimonXTEMEA.RegularCodes(0).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(1).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(2).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(3).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(4).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(5).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(6).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(7).UserCodeCode":
+				case "SimonXTEMEA.SpecificCodes.PanicCode":
+				case "SimonXTEMEA.SpecificCodes.SystemMasterCode":
+					return IsCodeValid(obj, panel, showErrors);
+				case "SimonXTEMEA.SpecificCodes.DealerCode":
+				case "SimonXTEMEA.SpecificCodes.InstallerCode":
+					return AreSpecialCodesValid(obj, panel, showErrors);
+			}
+			if (obj.FullObjectName.StartsWith("SimonXTEMEA.Sensors(") && obj.FullObjectName.EndsWith(").SensorID"))
+				return IsSensorValid(obj, panel, showErrors);
+			VerifyRanges(obj, panel);
+			return true;
+		}
+
 		public static void ValidateAccount(IPanelAccount panelAccount)
 		{
             IObjectInstance objInstance = null;

@@ -72,7 +72,7 @@ namespace Validation
                         secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
                         if (Convert.ToBoolean(secondaryObject.Value) == true)
                         {
-                            if (Convert.ToByte(obj.Value) > 45)
+                            if (Convert.ToByte(obj.Value) < 45)
                             {
                                 obj.Value = Convert.ToByte(45);
                             }
@@ -108,7 +108,7 @@ namespace Validation
                         }
                         break;
                     case "SimonXTEMEA.SystemOptions.EuropeanCompliance":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SirenTimeout"];
+                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SirenTimeout"];
                         if (Convert.ToBoolean(obj.Value) == true)
                         {
                             if (Convert.ToByte(secondaryObject.Value) > 15)
