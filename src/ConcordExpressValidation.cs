@@ -327,7 +327,7 @@ namespace Validation
 
             int iUserCodesObjCount = 0;
 
-            oUserCode = panel["ConcordExpress.RegularCodes().UserCode"];
+            oUserCode = panel["ConcordExpress.RegularCodes()"];
 
             if (oUserCode != null)
             {

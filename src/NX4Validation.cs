@@ -9,7 +9,7 @@ namespace Validation
 {
     /// <summary>
     /// Holds only static members but has no private constructor, so unlike its sibling classes it
-    /// can still be instantiated. Every hook accepts or leaves alone whatever it is given.
+    /// can still be instantiated. Every hook hands on to NXCommonValidation.
     /// </summary>
     public class NX4Validation
     {
@@ -38,13 +38,11 @@ namespace Validation
         /// <param name="obj">obj ( PanelDefinition.IObjectInstance obj ) - This parameter is the object being changed</param>
         /// <param name="panel">panel( PanelDefinition.IPanelInstance panel ) - This parameter is the object's panel</param>
         ///
-        /// <returns> true - the default</returns>
+        /// <returns>false when NXCommonValidation rejects the change</returns>
         /// 
         public static bool Validate(PanelDefinition.IObjectInstance obj, PanelDefinition.IPanelInstance panel, bool showErrors)
         {
-            // Always accepts the change, whether or not showErrors is set, and never reads obj or
-            // panel, so a null for either is harmless here.
-            return true;
+            return NXCommonValidation.Validate(obj, panel, showErrors);
         }
         /// <summary>
         /// public static void ValidateAccount( IPanelAccount panelAccount )
@@ -54,14 +52,12 @@ namespace Validation
         /// <param name="panelAccount">panelAccount ( EDUIWorkflowInterfaces.IPanelAccount panelAccount ) - This is the calling account profile interface.</param>
         public static void ValidateAccount(EDUIWorkflowInterfaces.IPanelAccount panelAccount)
         {
+            NXCommonValidation.ValidateAccount(panelAccount);
         }
 
-        /// <summary>
-        /// Empty body: every property stays accessible whatever rights oUserRights holds, and null
-        /// arguments are never touched.
-        /// </summary>
         public static void LimitPropertyAccess(IPanelInstance panelDetails, IUserRights oUserRights)
         {
+            NXCommonValidation.LimitPropertyAccess(panelDetails, oUserRights);
         }
         /// <summary>
         /// private static void ShowErrorMessage( string text )

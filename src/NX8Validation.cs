@@ -8,8 +8,7 @@ namespace Validation
 {
     /// <summary>
     /// Holds only static members; the private constructor blocks instances, so callers reach these
-    /// hooks through the class itself. Every hook here accepts or leaves alone whatever it is
-    /// given.
+    /// hooks through the class itself, which hand on to NXCommonValidation.
     /// </summary>
     public class NX8Validation
     {
@@ -40,13 +39,11 @@ namespace Validation
         /// <param name="obj">obj ( PanelDefinition.IObjectInstance obj ) - This parameter is the object being changed</param>
         /// <param name="panel">panel( PanelDefinition.IPanelInstance panel ) - This parameter is the object's panel</param>
         ///
-        /// <returns> true - the default</returns>
+        /// <returns>false when NXCommonValidation rejects the change</returns>
         /// 
         public static bool Validate(PanelDefinition.IObjectInstance obj, PanelDefinition.IPanelInstance panel, bool showErrors)
         {
-            // Always accepts the change, whether or not showErrors is set, and never reads obj or
-            // panel, so a null for either is harmless here.
-            return true;
+            return NXCommonValidation.Validate(obj, panel, showErrors);
         }
         /// <summary>
         /// public static void ValidateAccount( IPanelAccount panelAccount )
@@ -56,14 +53,12 @@ namespace Validation
         /// <param name="panelAccount">panelAccount ( EDUIWorkflowInterfaces.IPanelAccount panelAccount ) - This is the calling account profile interface.</param>
         public static void ValidateAccount(EDUIWorkflowInterfaces.IPanelAccount panelAccount)
         {
+            NXCommonValidation.ValidateAccount(panelAccount);
         }
 
-        /// <summary>
-        /// Empty body: every property stays accessible whatever rights oUserRights holds, and null
-        /// arguments are never touched.
-        /// </summary>
         public static void LimitPropertyAccess(IPanelInstance panelDetails, IUserRights oUserRights)
         {
+            NXCommonValidation.LimitPropertyAccess(panelDetails, oUserRights);
         }
         /// <summary>
         /// private static void ShowErrorMessage( string text )

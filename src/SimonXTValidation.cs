@@ -45,10 +45,6 @@ namespace Validation
                 {
                     return SimonXTValidation.AreSpecialCodesValid(obj, panel, showErrors);
                 }
-                // These names differ from the case labels in VerifyRanges
-                // ("SimonXT.SystemOptions.SIALimits" in one, "SimonXT.SIALimits" in the other), so
-                // a change to the SIA flag itself reaches no matching case there. The result is
-                // ignored and validation continues to the checks below.
                 if (fullObjectName == "SimonXT.SIALimits" || fullObjectName == "SimonXT.ExitDelay" || fullObjectName == "SimonXT.EntryDelay" || fullObjectName == "SimonXT.DialerDelay")
                 {
                     // VerifyRanges corrects related values instead of rejecting them, so this path
@@ -126,7 +122,7 @@ namespace Validation
             IObjectInstance objectInstance;
             switch (obj.FullObjectName)
             {
-                case "SimonXT.SystemOptions.SIALimits":
+                case "SimonXT.SIALimits":
                     // Turning SIA limits on raises each delay to its floor: entry delay to at
                     // least 30, exit delay to at least 45, and dialer delay into the range 15 to
                     // 45. For example, a dialer delay of 60 becomes 45.
