@@ -254,12 +254,16 @@ namespace PanelDefinition
         {
             ObjectInstance prefix = enclosing ?? parent;
             string fullName = prefix.FullObjectName + "." + name;
+            string fullID = prefix.FullObjectID + "." + id;
             ObjectInstance child;
             if (objects.TryGetValue(fullName, out child))
+            {
+                if (child.FullObjectID != fullID)
+                    throw new FormatException(fullName + " is " + child.FullObjectID + " already, not " + fullID);
                 return child;
+            }
 
-            child = isArray ? new ObjectInstanceArray(fullName, prefix.FullObjectID + "." + id, parent)
-                            : new ObjectInstance(fullName, prefix.FullObjectID + "." + id, parent);
+            child = isArray ? new ObjectInstanceArray(fullName, fullID, parent) : new ObjectInstance(fullName, fullID, parent);
             if (parent is ObjectInstanceArray)
                 ((ObjectInstanceArray)parent).Add(id, child);
             else
