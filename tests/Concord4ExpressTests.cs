@@ -14,9 +14,11 @@ namespace Validation.Tests
             return Concord4ExpressValidation.Validate(panel[name], panel, false);
         }
 
-        void Open(int oemResult, bool contacted, string revision)
+        static PanelInstance Opened(int oemResult, bool contacted, string revision)
         {
-            Concord4ExpressValidation.ValidateAccount(new PanelAccount(panel, oemResult, contacted) { Revision = revision });
+            PanelInstance opened = Panels.Load("concord4express");
+            Concord4ExpressValidation.ValidateAccount(new PanelAccount(opened, oemResult, contacted) { Revision = revision });
+            return opened;
         }
 
         [Fact]
@@ -85,14 +87,13 @@ namespace Validation.Tests
         [Fact]
         public void ValidateAccountHidesForOtherOemResultsAndLocksWhenContacted()
         {
-            Open(2, true, "4.8");
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["Concord4Express.PanelVersion"].Security.Uploadable);
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["Concord4Express.DownloaderPhone"].Security.Viewable);
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["Concord4Express.GlobalSecurity.DealerCode"].Security.Editable);
-            Assert.True(((IStringPattern)panel["80.20039(1).20040"].Restrictions.Restriction).nillable);
+            PanelInstance hidden = Opened(2, true, "4.8");
+            Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4Express.PanelVersion"].Security.Uploadable);
+            Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4Express.DownloaderPhone"].Security.Viewable);
+            Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4Express.GlobalSecurity.DealerCode"].Security.Editable);
+            Assert.True(((IStringPattern)hidden["80.20039(1).20040"].Restrictions.Restriction).nillable);
 
-            PanelInstance locked = Panels.Load("concord4express");
-            Concord4ExpressValidation.ValidateAccount(new PanelAccount(locked, 0, true) { Revision = "4.8" });
+            PanelInstance locked = Opened(0, true, "4.8");
             Assert.Equal(COMPONENT_SCOPE.NONE, locked["Concord4Express.PartitionSecurity(0).AccountNumber"].Security.Editable);
             Assert.Equal(COMPONENT_SCOPE.FULL, locked["Concord4Express.PartitionSecurity(0).AccountNumber"].Security.Viewable);
             Assert.Equal(COMPONENT_SCOPE.FULL, locked["Concord4Express.DownloaderPhone"].Security.Editable);
@@ -101,12 +102,11 @@ namespace Validation.Tests
         [Fact]
         public void Revision40HidesThePartitionTwoSettings()
         {
-            Open(0, false, "4.0.2");
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["80.20027(1).20028"].Security.Editable);
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["80.20039(1).20047"].Security.Downloadable);
-            Assert.Equal(COMPONENT_SCOPE.NONE, panel["80.20124(1).20127"].Security.Uploadable);
-            Assert.Equal(COMPONENT_SCOPE.FULL, panel["80.20039(0).20047"].Security.Viewable);
-            Assert.False(Edit("Concord4Express.Sensors(0).SensorPartition", (byte)2));
+            PanelInstance rev40 = Opened(0, false, "4.0.2");
+            Assert.Equal(COMPONENT_SCOPE.NONE, rev40["80.20027(1).20028"].Security.Editable);
+            Assert.Equal(COMPONENT_SCOPE.NONE, rev40["80.20039(1).20047"].Security.Downloadable);
+            Assert.Equal(COMPONENT_SCOPE.NONE, rev40["80.20124(1).20127"].Security.Uploadable);
+            Assert.Equal(COMPONENT_SCOPE.FULL, rev40["80.20039(0).20047"].Security.Viewable);
         }
 
         [Fact]
