@@ -45,7 +45,7 @@ namespace Validation
                 {
                     return SimonXTValidation.AreSpecialCodesValid(obj, panel, showErrors);
                 }
-                if (fullObjectName == "SimonXT.SIALimits" || fullObjectName == "SimonXT.ExitDelay" || fullObjectName == "SimonXT.EntryDelay" || fullObjectName == "SimonXT.DialerDelay")
+                if (fullObjectName == "SimonXT.SIALimits" || fullObjectName == "SimonXT.ExitDelay" || fullObjectName == "SimonXT.EntryDelay" || fullObjectName == "SimonXT.DialerDelay" || fullObjectName == "SimonXT.EuropeanCompliance" || fullObjectName == "SimonXT.SirenTimeout")
                 {
                     // VerifyRanges corrects related values instead of rejecting them, so this path
                     // never returns false on its own.

@@ -57,8 +57,10 @@ namespace Validation
                 case "SimonXTi5.ExitDelay":
                 case "SimonXTi5.EntryDelay":
                 case "SimonXTi5.DialerDelay":
+                case "SimonXTi5.EuropeanCompliance":
+                case "SimonXTi5.SirenTimeout":
                 {
-                    // Ranges are adjusted in place rather than rejected, so these four settings
+                    // Ranges are adjusted in place rather than rejected, so these settings
                     // always pass validation.
                     VerifyRanges(obj, panel, true);
                     break;

@@ -54,6 +54,17 @@ namespace Validation.Tests
         }
 
         [Fact]
+        public void EuropeanComplianceCapsTheSirenTimeout()
+        {
+            Assert.True(Edit("SimonXT.EuropeanCompliance", true));
+            Assert.Equal((byte)4, panel["SimonXT.SirenTimeout"].Value);
+            Assert.True(Edit("SimonXT.SirenTimeout", (byte)16));
+            Assert.Equal((byte)4, panel["SimonXT.SirenTimeout"].Value);
+            Assert.True(Edit("SimonXT.SirenTimeout", (byte)15));
+            Assert.Equal((byte)15, panel["SimonXT.SirenTimeout"].Value);
+        }
+
+        [Fact]
         public void OutputAndSpeakerValuesFollowThePanelVersion()
         {
             panel["SimonXT.PanelVersion"].Value = "1.3";

@@ -45,6 +45,17 @@ namespace Validation.Tests
         }
 
         [Fact]
+        public void EuropeanComplianceCapsTheSirenTimeout()
+        {
+            Assert.True(Edit("SimonXTi5.EuropeanCompliance", true));
+            Assert.Equal((byte)4, panel["SimonXTi5.SirenTimeout"].Value);
+            Assert.True(Edit("SimonXTi5.SirenTimeout", (byte)16));
+            Assert.Equal((byte)4, panel["SimonXTi5.SirenTimeout"].Value);
+            Assert.True(Edit("SimonXTi5.SirenTimeout", (byte)15));
+            Assert.Equal((byte)15, panel["SimonXTi5.SirenTimeout"].Value);
+        }
+
+        [Fact]
         public void OutputAndSpeakerValuesFollowThePanelVersion()
         {
             panel["SimonXTi5.PanelVersion"].Value = "1.3";
