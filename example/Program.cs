@@ -100,10 +100,10 @@ static class Program
     /// <summary>Prints each object, other than the edited one, whose state or value changed.</summary>
     static void PrintChanges(PanelInstance panel, Dictionary<IObjectInstance, string[]> before, IObjectInstance edited)
     {
-        foreach (KeyValuePair<IObjectInstance, string[]> now in Snapshot(panel))
+        foreach (KeyValuePair<IObjectInstance, string[]> now in Snapshot(panel).Where(o => o.Key != edited))
         {
             string[] changed = Enumerable.Range(0, StateNames.Length)
-                .Where(i => now.Value[i] != before[now.Key][i] && now.Key != edited)
+                .Where(i => now.Value[i] != before[now.Key][i])
                 .Select(i => StateNames[i] + "=" + now.Value[i]).ToArray();
             if (changed.Length > 0)
                 Console.WriteLine("  " + now.Key.FullObjectName + " (" + now.Key.FullObjectID + "): " + string.Join(" ", changed));
