@@ -536,6 +536,7 @@ namespace Validation
 
                     int indexbrecket = obj.FullObjectName.Substring(closeBrackIndex + 1).IndexOf("(");
                     int indexbrecketClose = obj.FullObjectName.Substring(closeBrackIndex + 1).IndexOf(")");
+                    int scheduleIndex = Convert.ToInt32(obj.FullObjectName.Substring(closeBrackIndex + 2 + indexbrecket, indexbrecketClose - indexbrecket - 1));
                     // Builds the inner array path for partition j by putting j in the first
                     // brackets and keeping ").SchedAssignUsesSchedule(" before a closing ")". For
                     // j = 0 the example gives
@@ -571,7 +572,7 @@ namespace Validation
                         //Check to see if another partition assignment uses the same schedule
                         equalObject = panel[arrayNameFound];
 
-                        if (equalObject != null && obj.FullObjectID != equalObject.FullObjectID)
+                        if (equalObject != null && obj.FullObjectID != equalObject.FullObjectID && k == scheduleIndex)
                         {
                             // There is a conflict only when both flags are set, so two partitions
                             // that both leave a schedule unassigned pass.

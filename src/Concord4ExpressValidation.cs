@@ -731,6 +731,7 @@ namespace Validation
                 {
                     	int idx3 = obj.FullObjectName.Substring(idx2+1).IndexOf("(");
 	                    int idx4 = obj.FullObjectName.Substring(idx2+1).IndexOf(")");
+	                    int objectSlot = Convert.ToInt32(obj.FullObjectName.Substring(idx2 + 2 + idx3, idx4 - idx3 - 1));
 
                         // This rebuilds the array name for row i by putting i in place of the
                         // first index and cutting the name just after the second "(". The "()"
@@ -757,7 +758,7 @@ namespace Validation
 		                    // An inner name can fail to resolve, so a null is skipped rather than
 		                    // dereferenced. Comparing full IDs keeps the object from clashing with
 		                    // itself.
-		                    if ((var != null) && (obj.FullObjectID != var.FullObjectID) && (CommonValidation.BoolValuesTrue(obj, var)))
+		                    if ((var != null) && (obj.FullObjectID != var.FullObjectID) && (j == objectSlot) && (CommonValidation.BoolValuesTrue(obj, var)))
 		                    {
                                 if (showErrors)
                                 {

@@ -581,8 +581,8 @@ namespace Validation
 
         /// <summary>
         /// A schedule may be enabled in only one partition. The changed flag is checked against the
-        /// flag at every schedule index in every other partition. The flag is rejected if both are
-        /// true. The name parsing assumes the first two "(...)" pairs hold the partition and
+        /// flag at the same schedule index in every other partition. The flag is rejected if both
+        /// are true. The name parsing assumes the first two "(...)" pairs hold the partition and
         /// schedule indexes.
         /// </summary>
         private static bool IsScheduleAssignmentValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
@@ -621,6 +621,7 @@ namespace Validation
                     // Build the FullObjectName
                     int nFindPosEndIdx = (obj.FullObjectName.Substring(nFindPosEnd+1)).IndexOf("(");
                     int nPartitionFindPos = (obj.FullObjectName.Substring(nFindPosEnd+1)).IndexOf(")");
+                    int currScheduleIdx = Convert.ToInt32(obj.FullObjectName.Substring(nFindPosEnd + 2 + nFindPosEndIdx, nPartitionFindPos - nFindPosEndIdx - 1));
 
                     // Builds the schedule array name for another partition. The substring starts
                     // at the first ")" and runs through the next "(", and ")" is then appended.
@@ -650,7 +651,7 @@ namespace Validation
 
                         if (null != oCurrentInstance)
                         {
-                            if (obj.FullObjectID != oCurrentInstance.FullObjectID)
+                            if (obj.FullObjectID != oCurrentInstance.FullObjectID && scheduleIdx == currScheduleIdx)
                             {
                                 // These values must only be enabled in one partition: if they are enabled in another
                                 // partition, invalidate the changed value

@@ -629,6 +629,7 @@ namespace Validation
                 {
                     int startPos2 = obj.FullObjectName.Substring(endIndex + 1).IndexOf("(");
                     int endPos2 = obj.FullObjectName.Substring(endIndex + 1).IndexOf(")");
+                    int schedule_own = Convert.ToInt32(obj.FullObjectName.Substring(endIndex + 2 + startPos2, endPos2 - startPos2 - 1));
 
                     // Builds the name of the partition's schedule array by copying the first
                     // segment with the other partition's index and keeping the second "(" with an
@@ -657,9 +658,10 @@ namespace Validation
 
                         IObjectInstance oObjectConflict = panel[tempName];
 
-                        // A conflict only counts when both flags are true on a different object.
+                        // A conflict only counts when both flags are true on the same schedule of
+                        // another partition.
                         // Entries missing from the panel are passed over.
-                        if (oObjectConflict != null && obj.FullObjectID != oObjectConflict.FullObjectID && CommonValidation.BoolValuesTrue(obj, oObjectConflict))
+                        if (oObjectConflict != null && obj.FullObjectID != oObjectConflict.FullObjectID && schedule == schedule_own && CommonValidation.BoolValuesTrue(obj, oObjectConflict))
                         {
 
                             if (showErrors)

@@ -60,6 +60,7 @@ namespace Validation.Tests
         [Fact]
         public void ScheduleUsedByTwoPartitionsIsRejected()
         {
+            Assert.True(Edit("Concord3.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
             Assert.False(Edit("Concord3.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
             panel["Concord3.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
             Assert.True(Edit("Concord3.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));

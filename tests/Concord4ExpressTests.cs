@@ -53,6 +53,7 @@ namespace Validation.Tests
         [Fact]
         public void ScheduleUsedByTwoPartitionsIsRejected()
         {
+            Assert.True(Edit("Concord4Express.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
             Assert.False(Edit("Concord4Express.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
             panel["Concord4Express.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
             Assert.True(Edit("Concord4Express.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));

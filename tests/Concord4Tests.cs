@@ -64,9 +64,10 @@ namespace Validation.Tests
         [Fact]
         public void ScheduleUsedByTwoPartitionsIsRejected()
         {
-            Assert.False(Edit("Concord4.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
-            panel["Concord4.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
             Assert.True(Edit("Concord4.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
+            Assert.False(Edit("Concord4.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
+            panel["Concord4.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
+            Assert.True(Edit("Concord4.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
         }
 
         [Fact]

@@ -59,9 +59,10 @@ namespace Validation.Tests
         [Fact]
         public void ScheduleUsedByTwoPartitionsIsRejected()
         {
-            Assert.False(Edit("EuroConcord.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
-            panel["EuroConcord.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
             Assert.True(Edit("EuroConcord.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(0)", true));
+            Assert.False(Edit("EuroConcord.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
+            panel["EuroConcord.PartitionScheduleAssignments(0).SchedAssignUsesSchedule(1)"].Value = false;
+            Assert.True(Edit("EuroConcord.PartitionScheduleAssignments(1).SchedAssignUsesSchedule(1)", true));
         }
 
         [Fact]
