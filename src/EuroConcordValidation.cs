@@ -447,7 +447,7 @@ namespace Validation
             // Find code with equal name in master/duress user and partition control
             // and user code area.
             string[] propertyNames = {"83.20200.20036",
-                                         "83.20200.20037",
+                                         "83.20200.20035",
                                          "83.20039(0).20047",
                                          "83.20039(1).20047",
                                          "83.20210.20251",

@@ -34,6 +34,7 @@ namespace Validation.Tests
         public void UserCodesDifferFromFixedCodesAndWithinTheirPartition()
         {
             Assert.False(Edit("EuroConcord.RegularCodes(2).UserCodeCode", "8888"));
+            Assert.False(Edit("EuroConcord.RegularCodes(2).UserCodeCode", "1111"));
             Assert.False(Edit("EuroConcord.RegularCodes(2).UserCodeCode", "6666"));
             Assert.True(Edit("EuroConcord.RegularCodes(2).UserCodeCode", "7777"));
             Assert.False(Edit("EuroConcord.RegularCodes(2).UserCodePartition", (byte)1));
