@@ -208,9 +208,11 @@ namespace Validation
                 // The restrictions are cloned before being changed, so that nillable applies only
                 // to this field and not to a shared restriction object. This lets the second
                 // account ID be left empty.
-                byoFind.Restrictions = (IValueRestrictions)byoFind.Restrictions.Clone();
                 if (byoFind.Restrictions != null)
+                {
+                    byoFind.Restrictions = (IValueRestrictions)byoFind.Restrictions.Clone();
                     ((IStringPattern)byoFind.Restrictions.Restriction).nillable = true;
+                }
             }
         }
 

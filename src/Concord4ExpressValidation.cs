@@ -379,9 +379,11 @@ namespace Validation
             {
                 // Restrictions are cloned before they are changed, so the nillable flag is set on
                 // this instance's own copy.
-                instance.Restrictions = (PanelDefinition.IValueRestrictions)((ICloneable)instance.Restrictions).Clone();
                 if (instance.Restrictions != null)
+                {
+                    instance.Restrictions = (PanelDefinition.IValueRestrictions)((ICloneable)instance.Restrictions).Clone();
                     ((PanelDefinition.IStringPattern)instance.Restrictions.Restriction).nillable = true;
+                }
             }
         } //ValidateAccount
 

@@ -284,9 +284,11 @@ namespace Validation
                 {
                     // The restrictions are replaced with a clone before nillable is changed, so
                     // the change is made on the clone held by this instance.
-                    oInstance.Restrictions = (IValueRestrictions)((ICloneable)oInstance.Restrictions).Clone();
                     if (null != oInstance.Restrictions)
+                    {
+                        oInstance.Restrictions = (IValueRestrictions)((ICloneable)oInstance.Restrictions).Clone();
                         ((IStringPattern)(object)oInstance.Restrictions.Restriction).nillable = true;
+                    }
                 }
             }
 

@@ -254,9 +254,9 @@ namespace Validation
                 // The restrictions are cloned before nillable is set, so the shared restriction
                 // definition used by other nodes is not changed. The cast assumes the restriction
                 // is a string pattern.
-                node.Restrictions = (IValueRestrictions)node.Restrictions.Clone();
                 if (node.Restrictions != null)
                 {
+                    node.Restrictions = (IValueRestrictions)node.Restrictions.Clone();
                     ((IStringPattern)node.Restrictions.Restriction).nillable = true;
                 }
             }

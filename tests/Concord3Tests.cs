@@ -85,6 +85,10 @@ namespace Validation.Tests
         {
             PanelInstance opened = Opened(0, false);
             Assert.True(((IStringPattern)opened["6.20039(1).20040"].Restrictions.Restriction).nillable);
+            PanelInstance bare = Panels.Load("concord3");
+            bare["6.20039(1).20040"].Restrictions = null;
+            Concord3Validation.ValidateAccount(new PanelAccount(bare, 0, false));
+            Assert.Null(bare["6.20039(1).20040"].Restrictions);
         }
 
         [Fact]

@@ -93,6 +93,10 @@ namespace Validation.Tests
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4Express.DownloaderPhone"].Security.Viewable);
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4Express.GlobalSecurity.DealerCode"].Security.Editable);
             Assert.True(((IStringPattern)hidden["80.20039(1).20040"].Restrictions.Restriction).nillable);
+            PanelInstance bare = Panels.Load("concord4express");
+            bare["80.20039(1).20040"].Restrictions = null;
+            Concord4ExpressValidation.ValidateAccount(new PanelAccount(bare, 0, false));
+            Assert.Null(bare["80.20039(1).20040"].Restrictions);
 
             PanelInstance locked = Opened(0, true, "4.8");
             Assert.Equal(COMPONENT_SCOPE.NONE, locked["Concord4Express.PartitionSecurity(0).AccountNumber"].Security.Editable);

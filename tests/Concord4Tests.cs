@@ -99,6 +99,10 @@ namespace Validation.Tests
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4.DownloaderPhone"].Security.Viewable);
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["Concord4.PartitionSecurity(0).AccountNumber"].Security.Editable);
             Assert.True(((IStringPattern)hidden["70.20039(5).20040"].Restrictions.Restriction).nillable);
+            PanelInstance bare = Panels.Load("concord4");
+            bare["70.20039(5).20040"].Restrictions = null;
+            Concord4Validation.ValidateAccount(new PanelAccount(bare, 0, false));
+            Assert.Null(bare["70.20039(5).20040"].Restrictions);
 
             PanelInstance locked = Opened(0, true, "4.8");
             Assert.Equal(COMPONENT_SCOPE.NONE, locked["Concord4.GlobalSecurity.DealerCode"].Security.Editable);

@@ -74,6 +74,10 @@ namespace Validation.Tests
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["83.20302.20061"].Security.Viewable);
             Assert.Equal(COMPONENT_SCOPE.NONE, hidden["83.20048(2).20050"].Security.Editable);
             Assert.True(((IStringPattern)hidden["83.20039(1).20040"].Restrictions.Restriction).nillable);
+            PanelInstance bare = Panels.Load("euroconcord");
+            bare["83.20039(1).20040"].Restrictions = null;
+            EuroConcordValidation.ValidateAccount(new PanelAccount(bare, 0, false));
+            Assert.Null(bare["83.20039(1).20040"].Restrictions);
 
             PanelInstance locked = Opened(1, true, "1.6");
             Assert.Equal(COMPONENT_SCOPE.NONE, locked["83.20200.20037"].Security.Editable);
