@@ -362,8 +362,6 @@ namespace Validation
         /// </summary>
         private static bool IsCodeValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            // The manager code is not in this list, so it is never checked for duplicates against
-            // the other codes. It is still length-checked when it is the code being edited.
             string[] array = new string[]
             {
                 "SimonXT.SpecificCodes.InstallerCode",
@@ -377,7 +375,8 @@ namespace Validation
                 "SimonXT.RegularCodes(6).UserCodeCode",
                 "SimonXT.RegularCodes(7).UserCodeCode",
                 "SimonXT.SpecificCodes.PanicCode",
-                "SimonXT.SpecificCodes.SystemMasterCode"
+                "SimonXT.SpecificCodes.SystemMasterCode",
+                "SimonXT.SpecificCodes.ManagerCode"
             };
             string[] array2 = array;
             for (int i = 0; i < array2.Length; i++)
@@ -423,7 +422,8 @@ namespace Validation
                 "SimonXT.RegularCodes(6).UserCodeCode",
                 "SimonXT.RegularCodes(7).UserCodeCode",
                 "SimonXT.SpecificCodes.PanicCode",
-                "SimonXT.SpecificCodes.SystemMasterCode"
+                "SimonXT.SpecificCodes.SystemMasterCode",
+                "SimonXT.SpecificCodes.ManagerCode"
             };
             string[] array2 = array;
             for (int i = 0; i < array2.Length; i++)
@@ -505,7 +505,7 @@ namespace Validation
                 // A master code that no longer fits is reset to the head of "123456". Length 4
                 // gives "1234".
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.SystemMasterCode"], num, "123456".Substring(0, num));
-                // User and panic codes that no longer fit are cleared to null, which
+                // User, panic and manager codes that no longer fit are cleared to null, which
                 // IsCodeLengthValid later accepts.
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(0).UserCodeCode"], num, null);
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(1).UserCodeCode"], num, null);
@@ -516,6 +516,7 @@ namespace Validation
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(6).UserCodeCode"], num, null);
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(7).UserCodeCode"], num, null);
                 SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.PanicCode"], num, null);
+                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.ManagerCode"], num, null);
                 return true;
             }
             return false;

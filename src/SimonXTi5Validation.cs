@@ -324,7 +324,7 @@ namespace Validation
         {
             IObjectInstance objectInstance;
             // Rule check: duplicate codes
-            string[] settingsToCheck = { "SimonXTi5.SpecificCodes.InstallerCode", "SimonXTi5.SpecificCodes.DealerCode", "SimonXTi5.RegularCodes(0).UserCodeCode", "SimonXTi5.RegularCodes(1).UserCodeCode", "SimonXTi5.RegularCodes(2).UserCodeCode", "SimonXTi5.RegularCodes(3).UserCodeCode", "SimonXTi5.RegularCodes(4).UserCodeCode", "SimonXTi5.RegularCodes(5).UserCodeCode", "SimonXTi5.RegularCodes(6).UserCodeCode", "SimonXTi5.RegularCodes(7).UserCodeCode", "SimonXTi5.SpecificCodes.PanicCode", "SimonXTi5.SpecificCodes.SystemMasterCode" };
+            string[] settingsToCheck = { "SimonXTi5.SpecificCodes.InstallerCode", "SimonXTi5.SpecificCodes.DealerCode", "SimonXTi5.RegularCodes(0).UserCodeCode", "SimonXTi5.RegularCodes(1).UserCodeCode", "SimonXTi5.RegularCodes(2).UserCodeCode", "SimonXTi5.RegularCodes(3).UserCodeCode", "SimonXTi5.RegularCodes(4).UserCodeCode", "SimonXTi5.RegularCodes(5).UserCodeCode", "SimonXTi5.RegularCodes(6).UserCodeCode", "SimonXTi5.RegularCodes(7).UserCodeCode", "SimonXTi5.SpecificCodes.PanicCode", "SimonXTi5.SpecificCodes.SystemMasterCode", "SimonXTi5.SpecificCodes.ManagerCode" };
 
             for (int index = 0; index < settingsToCheck.Length; index++)
             {
@@ -361,7 +361,7 @@ namespace Validation
         private static bool AreSpecialCodesValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
             IObjectInstance objectInstance;
-            string[] settingsToCheck = { "SimonXTi5.SpecificCodes.InstallerCode", "SimonXTi5.SpecificCodes.DealerCode", "SimonXTi5.RegularCodes(0).UserCodeCode", "SimonXTi5.RegularCodes(1).UserCodeCode", "SimonXTi5.RegularCodes(2).UserCodeCode", "SimonXTi5.RegularCodes(3).UserCodeCode", "SimonXTi5.RegularCodes(4).UserCodeCode", "SimonXTi5.RegularCodes(5).UserCodeCode", "SimonXTi5.RegularCodes(6).UserCodeCode", "SimonXTi5.RegularCodes(7).UserCodeCode", "SimonXTi5.SpecificCodes.PanicCode", "SimonXTi5.SpecificCodes.SystemMasterCode" };
+            string[] settingsToCheck = { "SimonXTi5.SpecificCodes.InstallerCode", "SimonXTi5.SpecificCodes.DealerCode", "SimonXTi5.RegularCodes(0).UserCodeCode", "SimonXTi5.RegularCodes(1).UserCodeCode", "SimonXTi5.RegularCodes(2).UserCodeCode", "SimonXTi5.RegularCodes(3).UserCodeCode", "SimonXTi5.RegularCodes(4).UserCodeCode", "SimonXTi5.RegularCodes(5).UserCodeCode", "SimonXTi5.RegularCodes(6).UserCodeCode", "SimonXTi5.RegularCodes(7).UserCodeCode", "SimonXTi5.SpecificCodes.PanicCode", "SimonXTi5.SpecificCodes.SystemMasterCode", "SimonXTi5.SpecificCodes.ManagerCode" };
 
             for (int index = 0; index < settingsToCheck.Length; index++)
             {
@@ -446,7 +446,8 @@ namespace Validation
             // length of 4 this gives "1234".
             ValidateLength(panel["SimonXTi5.SpecificCodes.SystemMasterCode"], nLength,
                 "123456".Substring(0, nLength));
-            // The user and panic codes have no default, so a wrong-length value is set to null.
+            // The user, panic and manager codes have no default, so a wrong-length value is set to
+            // null.
             ValidateLength(panel["SimonXTi5.RegularCodes(0).UserCodeCode"], nLength);
             ValidateLength(panel["SimonXTi5.RegularCodes(1).UserCodeCode"], nLength);
             ValidateLength(panel["SimonXTi5.RegularCodes(2).UserCodeCode"], nLength);
@@ -456,6 +457,7 @@ namespace Validation
             ValidateLength(panel["SimonXTi5.RegularCodes(6).UserCodeCode"], nLength);
             ValidateLength(panel["SimonXTi5.RegularCodes(7).UserCodeCode"], nLength);
             ValidateLength(panel["SimonXTi5.SpecificCodes.PanicCode"], nLength);
+            ValidateLength(panel["SimonXTi5.SpecificCodes.ManagerCode"], nLength);
 
             return true;
         }

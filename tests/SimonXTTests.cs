@@ -27,6 +27,9 @@ namespace Validation.Tests
             Assert.False(Edit("SimonXT.RegularCodes(5).UserCodeCode", "9999"));
             Assert.True(Edit("SimonXT.RegularCodes(5).UserCodeCode", "5555"));
             Assert.False(Edit("SimonXT.SpecificCodes.ManagerCode", "55555"));
+            Assert.True(Edit("SimonXT.SpecificCodes.ManagerCode", "6666"));
+            Assert.False(Edit("SimonXT.SpecificCodes.PanicCode", "6666"));
+            Assert.False(Edit("SimonXT.SpecificCodes.InstallerCode", "6666"));
         }
 
         [Fact]
@@ -94,12 +97,14 @@ namespace Validation.Tests
         [Fact]
         public void AccessCodeLengthChangeReworksTheCodesWhenAnsweredYes()
         {
+            panel["SimonXT.SpecificCodes.ManagerCode"].Value = "6666";
             Prompt.Answer("Yes", () => Assert.True(Edit("SimonXT.SpecificCodes.AccessCodeLength", (byte)6)));
             Assert.Equal("654321", panel["SimonXT.SpecificCodes.InstallerCode"].Value);
             Assert.Equal("654321", panel["SimonXT.SpecificCodes.DealerCode"].Value);
             Assert.Equal("123456", panel["SimonXT.SpecificCodes.SystemMasterCode"].Value);
             Assert.Null(panel["SimonXT.RegularCodes(0).UserCodeCode"].Value);
             Assert.Null(panel["SimonXT.SpecificCodes.PanicCode"].Value);
+            Assert.Null(panel["SimonXT.SpecificCodes.ManagerCode"].Value);
         }
 
         [Fact]

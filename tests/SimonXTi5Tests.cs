@@ -27,6 +27,9 @@ namespace Validation.Tests
             Assert.False(Edit("SimonXTi5.RegularCodes(5).UserCodeCode", "9999"));
             Assert.True(Edit("SimonXTi5.RegularCodes(5).UserCodeCode", "5555"));
             Assert.False(Edit("SimonXTi5.SpecificCodes.ManagerCode", "55555"));
+            Assert.True(Edit("SimonXTi5.SpecificCodes.ManagerCode", "6666"));
+            Assert.False(Edit("SimonXTi5.SpecificCodes.PanicCode", "6666"));
+            Assert.False(Edit("SimonXTi5.SpecificCodes.InstallerCode", "6666"));
         }
 
         [Fact]
@@ -85,12 +88,14 @@ namespace Validation.Tests
         [Fact]
         public void AccessCodeLengthChangeReworksTheCodesWhenAnsweredYes()
         {
+            panel["SimonXTi5.SpecificCodes.ManagerCode"].Value = "6666";
             Prompt.Answer("Yes", () => Assert.True(Edit("SimonXTi5.SpecificCodes.AccessCodeLength", (byte)6)));
             Assert.Equal("654321", panel["SimonXTi5.SpecificCodes.InstallerCode"].Value);
             Assert.Equal("654321", panel["SimonXTi5.SpecificCodes.DealerCode"].Value);
             Assert.Equal("123456", panel["SimonXTi5.SpecificCodes.SystemMasterCode"].Value);
             Assert.Null(panel["SimonXTi5.RegularCodes(0).UserCodeCode"].Value);
             Assert.Null(panel["SimonXTi5.SpecificCodes.PanicCode"].Value);
+            Assert.Null(panel["SimonXTi5.SpecificCodes.ManagerCode"].Value);
         }
 
         [Fact]
