@@ -350,9 +350,7 @@ namespace Validation
 
         private static void ShowErrorMessage(string text)
         {
-            // Every message shown through this helper uses the code-length title, including
-            // messages about duplicates.
-            MessageBox.Show(text, ResourceStrings.LoadString("CODE_LENGTH_NOT_VALID"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
 
         /// <summary>

@@ -310,13 +310,9 @@ namespace Validation
             }
         }
 
-        /// <summary>
-        /// Every error shown through this helper carries the CODE_LENGTH_NOT_VALID caption, even
-        /// for duplicate-code messages.
-        /// </summary>
         private static void ShowErrorMessage(string text)
         {
-            MessageBox.Show(text, ResourceStrings.LoadString("CODE_LENGTH_NOT_VALID"), MessageBoxButtons.OK,
+            MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK,
                 MessageBoxIcon.Error);
         }
 
@@ -490,7 +486,7 @@ namespace Validation
                 objectInstance = panel[objectToCheck.Replace("()", "(" + i + ")")];
                 if (objectInstance.StringValue != null)
                 {
-                    objectInstance.StringValue.Replace(" ", "");
+                    objectInstance.Value = objectInstance.StringValue.Replace(" ", "");
                 }
 
                 if (obj.FullObjectID != objectInstance.FullObjectID)
