@@ -1,125 +1,310 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+
 using System.Windows.Forms;
-using EDUIRes;
 using EDUIWorkflowInterfaces;
 using PanelDefinition;
+using EDUIRes;
 
 namespace Validation
 {
-    internal partial class SimonXTEMEAValidation
-    {
-        /// <summary>
-        /// Keeps dependent delay settings within the limits set by the SIALimits option. Runs for
-        /// whichever setting just changed. A setting with no case here is left untouched.
-        /// </summary>
-        private static void VerifyRanges(IObjectInstance obj, IPanelInstance panel)
-        {
-            IObjectInstance secondaryObject;
-            // The switch is on the full object name. Each case must match the name string exactly,
-            // or that setting silently falls through to the default and is never clamped.
-            switch (((IObjectInfo)obj).FullObjectName)
+	static partial class SimonXTEMEAValidation
+	{
+		public static string PanelTypeID
+		{
+			get { return "51"; }
+		}
+
+		/// <summary>
+		/// Codes and sensor IDs are checked for clashes; every other setting goes to VerifyRanges,
+		/// which corrects the related settings in place, and is accepted.
+		/// </summary>
+		public static bool Validate(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+		{
+			switch (obj.FullObjectName)
+			{
+				case "SimonXTEMEA.RegularCodes(0).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(1).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(2).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(3).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(4).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(5).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(6).UserCodeCode":
+				case "SimonXTEMEA.RegularCodes(7).UserCodeCode":
+				case "SimonXTEMEA.SpecificCodes.PanicCode":
+				case "SimonXTEMEA.SpecificCodes.SystemMasterCode":
+					return IsCodeValid(obj, panel, showErrors);
+				case "SimonXTEMEA.SpecificCodes.DealerCode":
+				case "SimonXTEMEA.SpecificCodes.InstallerCode":
+					return AreSpecialCodesValid(obj, panel, showErrors);
+			}
+			if (obj.FullObjectName.StartsWith("SimonXTEMEA.Sensors(") && obj.FullObjectName.EndsWith(").SensorID"))
+				return IsSensorValid(obj, panel, showErrors);
+			VerifyRanges(obj, panel);
+			return true;
+		}
+
+		public static void ValidateAccount(IPanelAccount panelAccount)
+		{
+            IObjectInstance objInstance = null;
+
+            objInstance = panelAccount.Panel.PanelDetails["SimonXTEMEA.PanelVersion"];
+            // The panel version is never uploaded. This lookup is not null-checked, so the key
+            // must exist.
+            objInstance.Security.Uploadable = COMPONENT_SCOPE.NONE;
+
+            // Any OEM result other than OK or a corrupted PIN hides the phone and reporting
+            // settings and makes them read-only. Keys missing from the panel are skipped.
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
-                case "SimonXTEMEA.SystemOptions.SIALimits":
-                    // Clamps only when the option is switched on. Turning it off leaves the
-                    // current delays as they are and restores no earlier values.
-                    if (Convert.ToBoolean(obj.Value) == true)
+                String[] items =
+                {
+                    "51.110",
+                    "51.20049.111",
+                    "51.113",
+                    "SimonXTEMEA.Phones.DownloaderPhone",
+                    "SimonXTEMEA.CSPhones(0).CSPhoneNumber",
+                    "SimonXTEMEA.CSPhones(1).CSPhoneNumber",
+                    "SimonXTEMEA.CSPhones(2).CSPhoneNumber",
+                    "SimonXTEMEA.CSPhones(3).CSPhoneNumber",
+                    "SimonXTEMEA.ReportingChannels.PhoneMod1",
+                    "SimonXTEMEA.ReportingChannels.PhoneMod2",
+                    "SimonXTEMEA.ReportingChannels.PhoneMod3",
+                    "SimonXTEMEA.ReportingChannels.PhoneMod4",
+                    "SimonXTEMEA.PhoneLock"
+                };
+
+                foreach (String s in items)
+                {
+                    objInstance = panelAccount.Panel.PanelDetails[s];
+                    if (objInstance != null)
                     {
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.EntryDelay"];
-                        // Convert.ToByte throws when the stored value is outside 0 to 255 or not
-                        // numeric. So every delay here is assumed to be held as a byte-sized
-                        // number.
-                        if (Convert.ToByte(secondaryObject.Value) < 30)
+                        objInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
+                    }
+                }
+            }
+            else if (panelAccount.PanelContacted) // User has authority over the panel, but still connecting on, therefore mark as read-only.
+            {
+                String[] items =
+                {
+                    "51.110",
+                    "51.20049.111",
+                    "51.113"
+                };
+
+                foreach (String s in items)
+                {
+                    objInstance = panelAccount.Panel.PanelDetails[s];
+                    if (objInstance != null)
+                    {
+                        objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
+                    }
+                }
+            }
+        }
+
+        public static void LimitPropertyAccess(IPanelInstance panelDetails, IUserRights oUserRights)
+        {
+            IObjectInstance objInstance = null;
+            if (panelDetails == null)
+            {
+                return;
+            }
+
+            ArrayList oSecureItems = new ArrayList();
+
+            // The key list is reset on every matching right, so several keypad rights produce the
+            // same result as one.
+            foreach (IUserRight userRight in oUserRights)
+            {
+                // A keypad right hides the downloader, dealer and installer codes. Other rights
+                // change nothing.
+                if (userRight.ID == 71)
+                {
+                    oSecureItems.Clear();
+                    oSecureItems.Add("SimonXTEMEA.DownloaderCode");
+                    oSecureItems.Add("SimonXTEMEA.SpecificCodes.DealerCode");
+                    oSecureItems.Add("SimonXTEMEA.SpecificCodes.InstallerCode");
+
+                    foreach (string items in oSecureItems)
+                    {
+                        objInstance = panelDetails[items];
+                        if (objInstance != null)
                         {
-                            // Raises the value to the minimum rather than rejecting it. For
-                            // example, an entry delay of 10 becomes 30.
-                            secondaryObject.Value = Convert.ToByte(30);
-                        }
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.ExitDelay"];
-                        if (Convert.ToByte(secondaryObject.Value) < 45)
-                        {
-                            secondaryObject.Value = Convert.ToByte(45);
-                        }
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.DialerDelay"];
-                        // The dialer delay is held between 15 and 45 inclusive. For example, 5
-                        // becomes 15, 60 becomes 45, and 20 stays 20.
-                        if (Convert.ToByte(secondaryObject.Value) < 15)
-                        {
-                            secondaryObject.Value = Convert.ToByte(15);
-                        }
-                        else
-                        {
-                            if (Convert.ToByte(secondaryObject.Value) > 45)
-                            {
-                                secondaryObject.Value = Convert.ToByte(45);
-                            }
+                            objInstance.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            objInstance.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
-                    break;
-                    case "SimonXTEMEA.EntryDelay":
-                        // Applies the same rule when the delay itself is edited, so the order of
-                        // the two edits does not matter. The option is read from the panel each
-                        // time, not cached.
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
-                        if (Convert.ToBoolean(secondaryObject.Value) == true)
-                        {
-                            if (Convert.ToByte(obj.Value) < 30)
-                            {
-                                obj.Value = Convert.ToByte(30);
-                            }
-                        }
-                        break;
-                    case "SimonXTEMEA.ExitDelay":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
-                        if (Convert.ToBoolean(secondaryObject.Value) == true)
-                        {
-                            if (Convert.ToByte(obj.Value) < 45)
-                            {
-                                obj.Value = Convert.ToByte(45);
-                            }
-                        }
-                        break;
-                    case "SimonXTEMEA.DialerDelay":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
-                        if (Convert.ToBoolean(secondaryObject.Value) == true)
-                        {
-                            // Uses the same 15 to 45 window as the SIALimits case above. Keep the
-                            // two in step.
-                            if (Convert.ToByte(obj.Value) < 15)
-                            {
-                                obj.Value = Convert.ToByte(15);
-                            }
-                            else
-                            {
-                                if (Convert.ToByte(obj.Value) > 45)
-                                {
-                                    obj.Value = Convert.ToByte(45);
-                                }
-                            }
-                        }
-                        break;
-                    case "SimonXTEMEA.SystemOptions.SirenTimeout":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.EuropeanCompliance"];
-                        if (Convert.ToBoolean(secondaryObject.Value) == true)
-                        {
-                            if (Convert.ToByte(obj.Value) > 15)
-                            {
-                                obj.Value = Convert.ToByte(4);
-                            }
-                        }
-                        break;
-                    case "SimonXTEMEA.SystemOptions.EuropeanCompliance":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SirenTimeout"];
-                        if (Convert.ToBoolean(obj.Value) == true)
-                        {
-                            if (Convert.ToByte(secondaryObject.Value) > 15)
-                            {
-                                secondaryObject.Value = Convert.ToByte(4);
-                            }
-                        }
-                        break;
-                    default:
-                break;
+                }
             }
+        }
+
+        /// <summary>
+        /// Shows text in a message box titled with the invalid-value resource string and a hand
+        /// icon.
+        /// </summary>
+        private static void ShowErrorMessage(String text)
+        {
+            System.Windows.Forms.MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        }
+
+        /// <summary>
+        /// Checks that obj does not repeat any other access code in the list, then checks its
+        /// length. Returns on the first clash, so at most one message is shown. Errors appear as
+        /// message boxes only when showErrors is true.
+        /// </summary>
+        private static bool IsCodeValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+        {
+            IObjectInstance table;
+
+            var lstCodes = new List<String>
+            {
+                { "SimonXTEMEA.SpecificCodes.InstallerCode" },
+                { "SimonXTEMEA.SpecificCodes.DealerCode" },
+                { "SimonXTEMEA.RegularCodes(0).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(1).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(2).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(3).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(4).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(5).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(6).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(7).UserCodeCode" },
+                { "SimonXTEMEA.SpecificCodes.PanicCode" },
+                { "SimonXTEMEA.SpecificCodes.SystemMasterCode" }
+            };
+
+            foreach (var item in lstCodes)
+            {
+                table = panel[item];
+                // The entry whose FullObjectID equals obj's is skipped, so a code is never
+                // reported as clashing with itself. Every entry in the list must resolve in the
+                // panel, because table is dereferenced without a null check.
+                if ((obj.FullObjectID != table.FullObjectID) && CommonValidation.StringValuesEqual(obj, table))
+                {
+                    if (showErrors)
+                    {
+                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                    }
+                    return false;
+                }
+            }
+            // Ensure Access Code Length is valid
+            if (!IsCodeLengthValid(obj, panel))
+            {
+                if (showErrors)
+                {
+                    ShowErrorMessage(ResourceStrings.LoadString("CODE_LENGTH_NOT_VALID"));
+                }
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Works like IsCodeValid, except that duplicates of the dealer and installer codes are
+        /// allowed while those codes are "4321" or empty.
+        /// </summary>
+        private static bool AreSpecialCodesValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+        {
+            IObjectInstance table;
+
+            var lstCodes = new List<string>
+            {
+                { "SimonXTEMEA.SpecificCodes.InstallerCode" },
+                { "SimonXTEMEA.SpecificCodes.DealerCode" },
+                { "SimonXTEMEA.RegularCodes(0).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(1).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(2).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(3).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(4).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(5).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(6).UserCodeCode" },
+                { "SimonXTEMEA.RegularCodes(7).UserCodeCode" },
+                { "SimonXTEMEA.SpecificCodes.PanicCode" },
+                { "SimonXTEMEA.SpecificCodes.SystemMasterCode" }
+            };
+
+            foreach (var item in lstCodes)
+            {
+                table = panel[item];
+                // Dealer and installer entries are matched by FullObjectName, while every other
+                // entry is skipped by FullObjectID. When obj is itself the dealer or installer
+                // code, its own entry drops into the else-if branch and the ID check skips it
+                // there.
+                if ((obj.FullObjectName != table.FullObjectName) && ((table.FullObjectName == "SimonXTEMEA.SpecificCodes.DealerCode") | (table.FullObjectName == "SimonXTEMEA.SpecificCodes.InstallerCode")))
+                {
+                    // Dealer and installer codes are only reported as duplicates when the other
+                    // code is neither "4321" nor empty, so another code may match a dealer or
+                    // installer code still at "4321" or blank.
+                    if (CommonValidation.StringValuesEqual(obj, table) && (Convert.ToString(table.Value) != "4321" && Convert.ToString(table.Value) != ""))
+                    {
+                        if (showErrors)
+                        {
+                            ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                        }
+                        return false;
+                    }
+                }
+                else if ((obj.FullObjectID != table.FullObjectID) && CommonValidation.StringValuesEqual(obj, table))
+                {
+                    if (showErrors)
+                    {
+                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                    }
+                    return false;
+                }
+            }
+            // Ensure Access Code Length is valid
+            if (!IsCodeLengthValid(obj, panel))
+            {
+                if (showErrors)
+                {
+                    ShowErrorMessage(ResourceStrings.LoadString("CODE_LENGTH_NOT_VALID"));
+                }
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Returns true unless obj has a non-empty value whose length differs from
+        /// AccessCodeLength.
+        /// </summary>
+        private static bool IsCodeLengthValid(IObjectInstance obj, IPanelInstance paneldetails)
+        {
+            IObjectInstance table = paneldetails["SimonXTEMEA.SpecificCodes.AccessCodeLength"];
+            string confirmed;
+
+            // A null value has nothing to measure and is accepted.
+            if (obj.Value == null)
+            {
+                return true;
+            }
+            else
+            {
+                confirmed = obj.Value.ToString();
+            }
+
+            // When the configured length is not numeric, no length rule is enforced and any code
+            // passes.
+            if (CommonValidation.IsNumeric(table.Value))
+            {
+                int requiredLength = Convert.ToInt32(table.Value);
+
+                // An empty value passes, so a code that has not been set is not rejected for
+                // length. With a required length of 4, "123" and "12345" fail while "1234" and ""
+                // pass.
+                if (confirmed.Length != requiredLength && confirmed.Length > 0)
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
     }
 }
