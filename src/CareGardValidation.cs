@@ -419,7 +419,7 @@ namespace Validation
                 {
                     if (showErrors)
                     {
-                        s = String.Format(ResourceStrings.LoadString("CAREGARD_CODEVALID"), ((IObjectInstanceInfo)obj).Parent.Name, ((IObjectInstanceInfo)oObj).Parent.Name);
+                        s = String.Format(ResourceStrings.LoadString("CAREGARD_CODEVALID"), obj.Parent.Name, oObj.Parent.Name);
                         ShowErrorMessage(s);
                     }
                     return false;
@@ -530,7 +530,7 @@ namespace Validation
                     {
                         if (showErrors)
                         {
-                            s = String.Format(ResourceStrings.LoadString("CAREGARD_EMERGENECY"), ((IObjectInstanceInfo)obj).Parent.Name);
+                            s = String.Format(ResourceStrings.LoadString("CAREGARD_EMERGENECY"), obj.Parent.Name);
                             ShowErrorMessage(s);
                         }
                         // An emergency panic sensor outside the two emergency groups falls back to
@@ -549,7 +549,7 @@ namespace Validation
                     {
                         if (showErrors)
                         {
-                            s = String.Format(ResourceStrings.LoadString("CAREGARD_ACTIVITY"), ((IObjectInstanceInfo)obj).Parent.Name);
+                            s = String.Format(ResourceStrings.LoadString("CAREGARD_ACTIVITY"), obj.Parent.Name);
                             ShowErrorMessage(s);
                         }
                         obj.Value = SENSOR_UNSUPACTIVITY_GROUP;
@@ -572,7 +572,7 @@ namespace Validation
                     {
                         if (showErrors)
                         {
-                            s = String.Format(ResourceStrings.LoadString("CAREGARD_ACTIVITY"), ((IObjectInstanceInfo)obj).Parent.Name);
+                            s = String.Format(ResourceStrings.LoadString("CAREGARD_ACTIVITY"), obj.Parent.Name);
                             ShowErrorMessage(s);
                         }
                         obj.Value = SENSOR_UNSUPACTIVITY_GROUP;
@@ -590,7 +590,7 @@ namespace Validation
                     {
                         if (showErrors)
                         {
-                            s = String.Format(ResourceStrings.LoadString("CAREGARD_EMERGENECY"), ((IObjectInstanceInfo)obj).Parent.Name);
+                            s = String.Format(ResourceStrings.LoadString("CAREGARD_EMERGENECY"), obj.Parent.Name);
                             ShowErrorMessage(s);
                         }
                         // Unlike panic sensors, other emergency sensors fall back to the

@@ -167,17 +167,17 @@ namespace Validation
                 else
                 {
                     // Undo above
-                    foreach (object sensor in (PanelDefinition.IObjectInstanceArray)panel["80.20124()"])
+                    foreach (PanelDefinition.IObjectInstance sensor in (PanelDefinition.IObjectInstanceArray)panel["80.20124()"])
                     {
-                        ((PanelDefinition.IObjectInstance)sensor).Children["20127"].Security.Editable = PanelDefinition.COMPONENT_SCOPE.FULL;
+                        sensor.Children["20127"].Security.Editable = PanelDefinition.COMPONENT_SCOPE.FULL;
                     }
 
                     var = panel["80.20201.20504"];
                     var.Security.Editable = PanelDefinition.COMPONENT_SCOPE.FULL;
 
-                    foreach (object zoneGroup in (PanelDefinition.IObjectInstanceArray)panel["80.20039()"])
+                    foreach (PanelDefinition.IObjectInstance zoneGroup in (PanelDefinition.IObjectInstanceArray)panel["80.20039()"])
                     {
-                        ((PanelDefinition.IObjectInstance)zoneGroup).Children["20044"].Security.Editable = PanelDefinition.COMPONENT_SCOPE.FULL;
+                        zoneGroup.Children["20044"].Security.Editable = PanelDefinition.COMPONENT_SCOPE.FULL;
                     }
                 }
             }
@@ -381,7 +381,7 @@ namespace Validation
                 // this instance's own copy.
                 if (instance.Restrictions != null)
                 {
-                    instance.Restrictions = (PanelDefinition.IValueRestrictions)((ICloneable)instance.Restrictions).Clone();
+                    instance.Restrictions = (PanelDefinition.IValueRestrictions)instance.Restrictions.Clone();
                     ((PanelDefinition.IStringPattern)instance.Restrictions.Restriction).nillable = true;
                 }
             }
@@ -414,7 +414,7 @@ namespace Validation
             if (oObjInstance != null)
             {
                 // Snap card type 8 adds two output options to the hidden list.
-                if ((byte)oObjInstance.Value == (byte)8)
+                if ((byte)oObjInstance.Value == 8)
                 {
                     o5060Objects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(2)");
                     o5060Objects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(3)");

@@ -98,7 +98,7 @@ namespace Validation
                                     {
                                         // On 4.7 and later, group values up to 42 pass, and so
                                         // does 255. Any other value above 42 is rejected.
-                                        if ((byte)curValue != 255)
+                                        if (curValue != 255)
                                         {
                                             if (showErrors)
                                             {
@@ -286,8 +286,8 @@ namespace Validation
                     // the change is made on the clone held by this instance.
                     if (null != oInstance.Restrictions)
                     {
-                        oInstance.Restrictions = (IValueRestrictions)((ICloneable)oInstance.Restrictions).Clone();
-                        ((IStringPattern)(object)oInstance.Restrictions.Restriction).nillable = true;
+                        oInstance.Restrictions = (IValueRestrictions)oInstance.Restrictions.Clone();
+                        ((IStringPattern)oInstance.Restrictions.Restriction).nillable = true;
                     }
                 }
             }

@@ -429,7 +429,7 @@ namespace Validation
                 if (oSensorID.Value != null && Convert.ToString(oSensorID.Value).Length > 11)
                 {
                     // As this sensor can be sent encrypted, it's counted to the total.
-                    (oSensorID.Parent as IObjectInstanceInfo).Children["20196"].Value = true;
+                    oSensorID.Parent.Children["20196"].Value = true;
                     iEncryptedSensorCount += 1;
 
                     // At most 16 encrypted sensors are allowed, so the 17th such ID fails. The
@@ -446,7 +446,7 @@ namespace Validation
                 }
                 else
                 {
-                    (oSensorID.Parent as IObjectInstanceInfo).Children["20196"].Value = false;
+                    oSensorID.Parent.Children["20196"].Value = false;
                 }
             }
 

@@ -669,7 +669,7 @@ namespace Validation
                                 ShowErrorMessage(
                                     string.Format(
                                         ResourceStrings.LoadString("PARTITION_ASSIGNMENT"),
-                                            obj.Name.Trim(), ((IObjectInstanceInfo)oObjectConflict.Parent.Parent).Name));
+                                            obj.Name.Trim(), oObjectConflict.Parent.Parent.Name));
                             }
 
                             return false;

@@ -51,7 +51,7 @@ namespace Validation
 				if (obj.Value.ToString().Length != 8)
 				{
 					if (showErrors) {
-						ShowErrorMessage(string.Format(ResourceStrings.LoadString("SHOULD_BE_DIGITS"), ((IObjectInfo)obj.Parent).Name, "8"));
+						ShowErrorMessage(string.Format(ResourceStrings.LoadString("SHOULD_BE_DIGITS"), obj.Parent.Name, "8"));
 					}
 					return false;
 				}
@@ -111,8 +111,8 @@ namespace Validation
 				{
 					propNamesToBeClosed.Clear();
 					
-					propNamesToBeClosed.Add( ((IObjectInfo)panelDetails.Root).ObjectName + ".C_ProgramCodeRequirements.Programcode_");
-					propNamesToBeClosed.Add(((IObjectInfo)panelDetails.Root).ObjectName + ".C_DownloadControl.Download_AccesscodedownloadAccessCode");
+					propNamesToBeClosed.Add( panelDetails.Root.ObjectName + ".C_ProgramCodeRequirements.Programcode_");
+					propNamesToBeClosed.Add(panelDetails.Root.ObjectName + ".C_DownloadControl.Download_AccesscodedownloadAccessCode");
 
 					for (int index=0; index<propNamesToBeClosed.Count; index++)
 					{
@@ -264,7 +264,7 @@ namespace Validation
 			IObjectInstance oInstance_EqualObjectInstance = CommonValidation.FindEqualObjectInstance(obj, panel.FullObjectName + ".C_UserCodes()", panel.FullObjectName + ".C_UserCodes().Usercode", panel);
 			if (oInstance_EqualObjectInstance != null) {
 				if (showErrors) {
-					ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), ((IObjectInfo)obj.Parent).Name, ((IObjectInfo)oInstance_EqualObjectInstance.Parent).Name));
+					ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.Parent.Name, oInstance_EqualObjectInstance.Parent.Name));
 				}
 				return false;
 			}

@@ -109,7 +109,7 @@ namespace Validation
         #region Validation Functions
         private static void ShowErrorMessage(string text)
         {
-            _ = MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            MessageBox.Show(text, ResourceStrings.LoadString("VALIDATION_INVALIDVALUE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }
 
         private static bool IsCodeValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)

@@ -19,7 +19,7 @@ namespace Validation
                     {
                         // From 3.6 onward, a value of 5 is replaced with 6; all other values pass
                         // unchanged.
-                        if ((bool)(Convert.ToByte(obj.Value) == 5))
+                        if (Convert.ToByte(obj.Value) == 5)
                             obj.Value = Convert.ToByte(6);
                     }
 
@@ -65,7 +65,7 @@ namespace Validation
                     if (Revision.CompareTo(new Version("3.2")) <= 0)
                     {
                         // 255 stays allowed alongside 0 to 4; only 5 to 254 are rejected.
-                        if ((bool)((Convert.ToByte(obj.Value) > 4) && (Convert.ToByte(obj.Value) < 255)))
+                        if ((Convert.ToByte(obj.Value) > 4) && (Convert.ToByte(obj.Value) < 255))
                             return false;
                     }
 
@@ -75,20 +75,20 @@ namespace Validation
                     // the per-setting checks below, so whichever setting is validated last leaves
                     // the same result: entry at least 30, exit at least 45, dialer between 15 and
                     // 45.
-                    if ((bool)(Convert.ToBoolean(obj.Value) == true))
+                    if (Convert.ToBoolean(obj.Value) == true)
                     {
                         IObjectInstance oEntry = panel["Simon3x.EntryDelay"];
-                        if ((bool)(Convert.ToByte(oEntry.Value) < 30))
-                            oEntry.Value = (Byte)Convert.ToByte(30);
+                        if (Convert.ToByte(oEntry.Value) < 30)
+                            oEntry.Value = Convert.ToByte(30);
                         IObjectInstance oExit = panel["Simon3x.ExitDelay"];
-                        if ((bool)(Convert.ToByte(oExit.Value) < 45))
-                            oExit.Value = (Byte)Convert.ToByte(45);
+                        if (Convert.ToByte(oExit.Value) < 45)
+                            oExit.Value = Convert.ToByte(45);
                         IObjectInstance oDialer = panel["Simon3x.DialerDelay"];
                         if (Convert.ToByte(oDialer.Value) < 15)
-                            oDialer.Value = (Byte)Convert.ToByte(15);
+                            oDialer.Value = Convert.ToByte(15);
 
                         else if (Convert.ToByte(oDialer.Value) > 45)
-                            oDialer.Value = (Byte)Convert.ToByte(45);
+                            oDialer.Value = Convert.ToByte(45);
                     }
 
                     break;
@@ -97,9 +97,9 @@ namespace Validation
                         // Reapplies the SIA minimum when the exit delay changes while SIA limits
                         // stay on; entry and dialer delays do the same below.
                         IObjectInstance oSIA = panel["Simon3x.SIALimits"];
-                        if ((bool)(Convert.ToBoolean(oSIA.Value) == true))
+                        if (Convert.ToBoolean(oSIA.Value) == true)
                         {
-                            if ((bool)(Convert.ToByte(obj.Value) < 45))
+                            if (Convert.ToByte(obj.Value) < 45)
                                 obj.Value = Convert.ToByte(45);
                         }
 
@@ -109,9 +109,9 @@ namespace Validation
                 case "Simon3x.EntryDelay":
                     {
                         IObjectInstance oSIA = panel["Simon3x.SIALimits"];
-                        if ((bool)(Convert.ToBoolean(oSIA.Value) == true))
+                        if (Convert.ToBoolean(oSIA.Value) == true)
                         {
-                            if ((bool)(Convert.ToByte(obj.Value) < 30))
+                            if (Convert.ToByte(obj.Value) < 30)
                                 obj.Value = Convert.ToByte(30);
                         }
                     }
@@ -119,11 +119,11 @@ namespace Validation
                 case "Simon3x.DialerDelay":
                     {
                         IObjectInstance oSIA = panel["Simon3x.SIALimits"];
-                        if ((bool)(Convert.ToBoolean(oSIA.Value) == true))
+                        if (Convert.ToBoolean(oSIA.Value) == true)
                         {
-                            if ((bool)(Convert.ToByte(obj.Value) < 15))
+                            if (Convert.ToByte(obj.Value) < 15)
                                 obj.Value = Convert.ToByte(15);
-                            else if ((bool)(Convert.ToByte(obj.Value) > 45))
+                            else if (Convert.ToByte(obj.Value) > 45)
                                 obj.Value = Convert.ToByte(45);
                         }
                     }
@@ -131,11 +131,11 @@ namespace Validation
                 case "Simon3x.EuropeanCompliance":
                     {
                         IObjectInstance oSirenTimeout = panel["Simon3x.SirenTimeout"];
-                        if ((bool)(Convert.ToBoolean(obj.Value) == true))
+                        if (Convert.ToBoolean(obj.Value) == true)
                         {
                             // Anything above 15 is reset to 4, not clamped to 15: a timeout of 20
                             // becomes 4, while 15 stays 15.
-                            if ((bool)(Convert.ToByte(oSirenTimeout.Value) > 15))
+                            if (Convert.ToByte(oSirenTimeout.Value) > 15)
                                 oSirenTimeout.Value = Convert.ToByte(4);
                         }
 
@@ -144,9 +144,9 @@ namespace Validation
                 case "Simon3x.SirenTimeout":
                     {
                         IObjectInstance oEuroComp = panel["Simon3x.EuropeanCompliance"];
-                        if ((bool)(Convert.ToBoolean(oEuroComp.Value) == true))
+                        if (Convert.ToBoolean(oEuroComp.Value) == true)
                         {
-                            if ((bool)(Convert.ToByte(obj.Value) > 15))
+                            if (Convert.ToByte(obj.Value) > 15)
                                 obj.Value = Convert.ToByte(4);
                         }
 

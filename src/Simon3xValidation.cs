@@ -44,7 +44,7 @@ namespace Validation
             // The panel version is never uploaded to the panel, whatever the result below. This
             // line throws if the path is missing, because unlike the later lookups it has no null
             // check.
-            obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)["Simon3x.PanelVersion"];
+            obj = panelAccount.Panel.PanelDetails["Simon3x.PanelVersion"];
             obj.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
             // Revision is shared static state that the threshold checks below rely on, so it must
@@ -75,7 +75,7 @@ namespace Validation
                 {
                     // Some paths may be absent from a given panel definition, so a null lookup is
                     // skipped rather than treated as an error.
-                    obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
+                    obj = panelAccount.Panel.PanelDetails[st];
                     if (obj != null)
                     {
                         obj.Security.Viewable = COMPONENT_SCOPE.NONE;
@@ -95,7 +95,7 @@ namespace Validation
                 };
                 foreach (string st in toHide)
                 {
-                    obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
+                    obj = panelAccount.Panel.PanelDetails[st];
                     if (obj != null)
                     {
                         obj.Security.Editable = COMPONENT_SCOPE.NONE;
@@ -139,7 +139,7 @@ namespace Validation
                 }
                 foreach (string st in toHide)
                 {
-                    obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
+                    obj = panelAccount.Panel.PanelDetails[st];
                     if (obj != null)
                     {
                         // Only viewing is restricted here, and Editable is left as the earlier
@@ -163,7 +163,7 @@ namespace Validation
             };
             foreach (string st in InitialRangeCheck)
             {
-                obj = ((IDeviceInstance)panelAccount.Panel.PanelDetails)[st];
+                obj = panelAccount.Panel.PanelDetails[st];
                 if (obj != null)
                 {
                     // These settings have no defaults, so on the initial add their values can fall
@@ -185,9 +185,8 @@ namespace Validation
             // Limit security access to properties if Installer rights exist
             ArrayList arrObjects = new ArrayList();
 
-            // This cast assumes oUserRights also implements IEnumerable<IUserRight>. A null
-            // oUserRights throws here, because only panelDetails is checked for null.
-            foreach (IUserRight userRight in (IEnumerable<IUserRight>)oUserRights)
+            // A null oUserRights throws here, because only panelDetails is checked for null.
+            foreach (IUserRight userRight in oUserRights)
             {
                 // Right 71 is the installer right. The list is cleared before it is filled, so
                 // when the right appears more than once the same four settings are hidden and
@@ -201,7 +200,7 @@ namespace Validation
                     arrObjects.Add("Simon3x.TouchpadID");
                     for (int i = 0; i < arrObjects.Count; i++)
                     {
-                        obj = ((IDeviceInstance)panelDetails)[(string)arrObjects[i]];
+                        obj = panelDetails[(string)arrObjects[i]];
                         if (obj != null)
                         {
                             obj.Security.Viewable = COMPONENT_SCOPE.NONE;
@@ -245,7 +244,7 @@ namespace Validation
 
             for (int i = 0; i < codes.Length; i++)
             {
-                compObj = ((IDeviceInstance)panel)[codes[i]];
+                compObj = panel[codes[i]];
                 // The code being checked appears in its own list, and comparing FullObjectID keeps
                 // it from matching itself. Every listed path must resolve, since a null compObj
                 // would throw here.
@@ -296,7 +295,7 @@ namespace Validation
 
             for (int i = 0; i < codes.Length; i++)
             {
-                compObj = ((IDeviceInstance)panel)[codes[i]];
+                compObj = panel[codes[i]];
                 // For the dealer and installer codes the match is made on FullObjectName, while
                 // every other code is matched on FullObjectID, the same way IsCodeValid does it.
                 if (obj.FullObjectName != compObj.FullObjectName &&
@@ -341,7 +340,7 @@ namespace Validation
         /// </returns>
         private static Boolean IsCodeLengthValid(IObjectInstance obj, IPanelInstance paneldetails)
         {
-            IObjectInstance compObj = ((IDeviceInstance)paneldetails)["Simon3x.SpecificCodes.AccessCodeLength"];
+            IObjectInstance compObj = paneldetails["Simon3x.SpecificCodes.AccessCodeLength"];
 
             // A code with no value is taken as valid, and the length setting is not read.
             if (obj.Value == null)

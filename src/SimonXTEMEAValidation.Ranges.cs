@@ -17,14 +17,14 @@ namespace Validation
             IObjectInstance secondaryObject;
             // The switch is on the full object name. Each case must match the name string exactly,
             // or that setting silently falls through to the default and is never clamped.
-            switch (((IObjectInfo)obj).FullObjectName)
+            switch (obj.FullObjectName)
             {
                 case "SimonXTEMEA.SystemOptions.SIALimits":
                     // Clamps only when the option is switched on. Turning it off leaves the
                     // current delays as they are and restores no earlier values.
                     if (Convert.ToBoolean(obj.Value) == true)
                     {
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.EntryDelay"];
+                        secondaryObject = panel["SimonXTEMEA.EntryDelay"];
                         // Convert.ToByte throws when the stored value is outside 0 to 255 or not
                         // numeric. So every delay here is assumed to be held as a byte-sized
                         // number.
@@ -34,12 +34,12 @@ namespace Validation
                             // example, an entry delay of 10 becomes 30.
                             secondaryObject.Value = Convert.ToByte(30);
                         }
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.ExitDelay"];
+                        secondaryObject = panel["SimonXTEMEA.ExitDelay"];
                         if (Convert.ToByte(secondaryObject.Value) < 45)
                         {
                             secondaryObject.Value = Convert.ToByte(45);
                         }
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.DialerDelay"];
+                        secondaryObject = panel["SimonXTEMEA.DialerDelay"];
                         // The dialer delay is held between 15 and 45 inclusive. For example, 5
                         // becomes 15, 60 becomes 45, and 20 stays 20.
                         if (Convert.ToByte(secondaryObject.Value) < 15)
@@ -59,7 +59,7 @@ namespace Validation
                         // Applies the same rule when the delay itself is edited, so the order of
                         // the two edits does not matter. The option is read from the panel each
                         // time, not cached.
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
+                        secondaryObject = panel["SimonXTEMEA.SystemOptions.SIALimits"];
                         if (Convert.ToBoolean(secondaryObject.Value) == true)
                         {
                             if (Convert.ToByte(obj.Value) < 30)
@@ -69,7 +69,7 @@ namespace Validation
                         }
                         break;
                     case "SimonXTEMEA.ExitDelay":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
+                        secondaryObject = panel["SimonXTEMEA.SystemOptions.SIALimits"];
                         if (Convert.ToBoolean(secondaryObject.Value) == true)
                         {
                             if (Convert.ToByte(obj.Value) < 45)
@@ -79,7 +79,7 @@ namespace Validation
                         }
                         break;
                     case "SimonXTEMEA.DialerDelay":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SIALimits"];
+                        secondaryObject = panel["SimonXTEMEA.SystemOptions.SIALimits"];
                         if (Convert.ToBoolean(secondaryObject.Value) == true)
                         {
                             // Uses the same 15 to 45 window as the SIALimits case above. Keep the
@@ -98,7 +98,7 @@ namespace Validation
                         }
                         break;
                     case "SimonXTEMEA.SystemOptions.SirenTimeout":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.EuropeanCompliance"];
+                        secondaryObject = panel["SimonXTEMEA.SystemOptions.EuropeanCompliance"];
                         if (Convert.ToBoolean(secondaryObject.Value) == true)
                         {
                             if (Convert.ToByte(obj.Value) > 15)
@@ -108,7 +108,7 @@ namespace Validation
                         }
                         break;
                     case "SimonXTEMEA.SystemOptions.EuropeanCompliance":
-                        secondaryObject = ((IDeviceInstance)panel)["SimonXTEMEA.SystemOptions.SirenTimeout"];
+                        secondaryObject = panel["SimonXTEMEA.SystemOptions.SirenTimeout"];
                         if (Convert.ToBoolean(obj.Value) == true)
                         {
                             if (Convert.ToByte(secondaryObject.Value) > 15)

@@ -57,7 +57,7 @@ namespace Validation
                     // fails this check, and 1.4 or 1.4.0 passes it.
                     if (SimonXTValidation.Revision.CompareTo(new Version(1, 4)) < 0)
                     {
-                        if ((int)Convert.ToByte(obj.Value) == 6)
+                        if (Convert.ToByte(obj.Value) == 6)
                         {
                             if (showErrors)
                             {
@@ -72,7 +72,7 @@ namespace Validation
                     // Before revision 1.5 a speaker level of 0 is refused.
                     if (SimonXTValidation.Revision.CompareTo(new Version(1, 5)) < 0)
                     {
-                        if ((int)Convert.ToByte(obj.Value) == 0)
+                        if (Convert.ToByte(obj.Value) == 0)
                         {
                             if (showErrors)
                             {
@@ -128,17 +128,17 @@ namespace Validation
                     // 45. For example, a dialer delay of 60 becomes 45.
                     if (Convert.ToBoolean(obj.Value) == true)
                     {
-                        objectInstance = (IObjectInstance)panel["SimonXT.EntryDelay"];
+                        objectInstance = panel["SimonXT.EntryDelay"];
                         if (Convert.ToByte(objectInstance.Value) < 30)
                         {
                             objectInstance.Value = Convert.ToByte(30);
                         }
-                        objectInstance = (IObjectInstance)panel["SimonXT.ExitDelay"];
+                        objectInstance = panel["SimonXT.ExitDelay"];
                         if (Convert.ToByte(objectInstance.Value) < 45)
                         {
                             objectInstance.Value = Convert.ToByte(45);
                         }
-                        objectInstance = (IObjectInstance)panel["SimonXT.DialerDelay"];
+                        objectInstance = panel["SimonXT.DialerDelay"];
                         if (Convert.ToByte(objectInstance.Value) < 15)
                         {
                             objectInstance.Value = Convert.ToByte(15);
@@ -150,21 +150,21 @@ namespace Validation
                     }
                     break;
                 case "SimonXT.ExitDelay":
-                    objectInstance = (IObjectInstance)panel["SimonXT.SIALimits"];
+                    objectInstance = panel["SimonXT.SIALimits"];
                     if (Convert.ToBoolean(objectInstance.Value) == true && Convert.ToByte(obj.Value) < 45)
                     {
                         obj.Value = Convert.ToByte(45);
                     }
                     break;
                 case "SimonXT.EntryDelay":
-                    objectInstance = (IObjectInstance)panel["SimonXT.SIALimits"];
+                    objectInstance = panel["SimonXT.SIALimits"];
                     if (Convert.ToBoolean(objectInstance.Value) == true && Convert.ToByte(obj.Value) < 30)
                     {
                         obj.Value = Convert.ToByte(30);
                     }
                     break;
                 case "SimonXT.DialerDelay":
-                    objectInstance = (IObjectInstance)panel["SimonXT.SIALimits"];
+                    objectInstance = panel["SimonXT.SIALimits"];
                     if (Convert.ToBoolean(objectInstance.Value) == true)
                     {
                         if (Convert.ToByte(obj.Value) < 15)
@@ -178,7 +178,7 @@ namespace Validation
                     }
                     break;
                 case "SimonXT.EuropeanCompliance":
-                    objectInstance = (IObjectInstance)panel["SimonXT.SirenTimeout"];
+                    objectInstance = panel["SimonXT.SirenTimeout"];
                     // A siren timeout above 15 is replaced with 4, not lowered to 15. This matches
                     // the SirenTimeout case below, so either field can change first and the result
                     // is the same.
@@ -188,7 +188,7 @@ namespace Validation
                     }
                     break;
                 case "SimonXT.SirenTimeout":
-                    objectInstance = (IObjectInstance)panel["SimonXT.EuropeanCompliance"];
+                    objectInstance = panel["SimonXT.EuropeanCompliance"];
                     if (Convert.ToBoolean(objectInstance.Value) == true && Convert.ToByte(obj.Value) > 15)
                     {
                         obj.Value = Convert.ToByte(4);
@@ -204,7 +204,7 @@ namespace Validation
         public static void ValidateAccount(IPanelAccount panelAccount)
         {
             IObjectInstance customerText = null;
-            customerText = (IObjectInstance)panelAccount.Panel.PanelDetails["SimonXT.PanelVersion"];
+            customerText = panelAccount.Panel.PanelDetails["SimonXT.PanelVersion"];
             customerText.Security.Uploadable = COMPONENT_SCOPE.NONE;
             // If the call did not complete with an OEM challenge, both the phone and reporting
             // fields and the three numbered fields are hidden and locked.
@@ -228,7 +228,7 @@ namespace Validation
                 };
                 for (int i = 0; i < array.Length; i++)
                 {
-                    customerText = (IObjectInstance)panelAccount.Panel.PanelDetails[array[i]];
+                    customerText = panelAccount.Panel.PanelDetails[array[i]];
                     if (customerText != null)
                     {
                         customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
@@ -246,7 +246,7 @@ namespace Validation
                 };
                 for (int j = 0; j < array2.Length; j++)
                 {
-                    customerText = (IObjectInstance)panelAccount.Panel.PanelDetails[array2[j]];
+                    customerText = panelAccount.Panel.PanelDetails[array2[j]];
                     if (customerText != null)
                     {
                         customerText.Security.Editable = COMPONENT_SCOPE.NONE;
@@ -264,7 +264,7 @@ namespace Validation
                 };
                 for (int k = 0; k < array3.Length; k++)
                 {
-                    customerText = (IObjectInstance)panelAccount.Panel.PanelDetails[array3[k]];
+                    customerText = panelAccount.Panel.PanelDetails[array3[k]];
                     if (customerText != null)
                     {
                         customerText.Security.Editable = COMPONENT_SCOPE.NONE;
@@ -285,7 +285,7 @@ namespace Validation
                 }
                 foreach (string current in list)
                 {
-                    customerText = (IObjectInstance)panelAccount.Panel.PanelDetails[current];
+                    customerText = panelAccount.Panel.PanelDetails[current];
                     customerText.Security.Editable = COMPONENT_SCOPE.NONE;
                     customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
                 }
@@ -308,7 +308,7 @@ namespace Validation
                 }
                 foreach (string current2 in list2)
                 {
-                    customerText = (IObjectInstance)panelAccount.Panel.PanelDetails[current2];
+                    customerText = panelAccount.Panel.PanelDetails[current2];
                     customerText.Security.Editable = COMPONENT_SCOPE.NONE;
                     customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
                 }
@@ -337,7 +337,7 @@ namespace Validation
                     list.Add("SimonXT.SpecificCodes.InstallerCode");
                     for (int j = 0; j < list.Count; j++)
                     {
-                        panelAccessCode = (IObjectInstance)panelDetails[list[j]];
+                        panelAccessCode = panelDetails[list[j]];
                         if (panelAccessCode != null)
                         {
                             panelAccessCode.Security.Viewable = COMPONENT_SCOPE.NONE;
@@ -380,7 +380,7 @@ namespace Validation
             for (int i = 0; i < array2.Length; i++)
             {
                 string objectPath = array2[i];
-                IObjectInstance objectInstance = (IObjectInstance)panel[objectPath];
+                IObjectInstance objectInstance = panel[objectPath];
                 if (obj.FullObjectID != objectInstance.FullObjectID && CommonValidation.StringValuesEqual(obj, objectInstance))
                 {
                     if (showErrors)
@@ -427,7 +427,7 @@ namespace Validation
             for (int i = 0; i < array2.Length; i++)
             {
                 string objectPath = array2[i];
-                IObjectInstance objectInstance = (IObjectInstance)panel[objectPath];
+                IObjectInstance objectInstance = panel[objectPath];
                 if (obj.FullObjectName != objectInstance.FullObjectName && (objectInstance.FullObjectName == "SimonXT.SpecificCodes.DealerCode" || objectInstance.FullObjectName == "SimonXT.SpecificCodes.InstallerCode"))
                 {
                     // When the other code is "4321" or empty, a match is allowed. For example, a
@@ -468,7 +468,7 @@ namespace Validation
         /// </summary>
         private static bool IsCodeLengthValid(IObjectInstance obj, IPanelInstance paneldetails)
         {
-            IObjectInstance objectInstance = (IObjectInstance)paneldetails["SimonXT.SpecificCodes.AccessCodeLength"];
+            IObjectInstance objectInstance = paneldetails["SimonXT.SpecificCodes.AccessCodeLength"];
             if (obj.Value == null)
             {
                 return true;
@@ -498,23 +498,23 @@ namespace Validation
                 // Installer and dealer codes that no longer fit are reset to the tail of "654321".
                 // Length 4 gives "4321", which is the value AreSpecialCodesValid tolerates. The
                 // code assumes a length from 0 to 6, since other lengths throw.
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.InstallerCode"], num, "654321".Substring(6 - num));
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.DealerCode"], num, "654321".Substring(6 - num));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.InstallerCode"], num, "654321".Substring(6 - num));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.DealerCode"], num, "654321".Substring(6 - num));
                 // A master code that no longer fits is reset to the head of "123456". Length 4
                 // gives "1234".
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.SystemMasterCode"], num, "123456".Substring(0, num));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.SystemMasterCode"], num, "123456".Substring(0, num));
                 // User, panic and manager codes that no longer fit are cleared to null, which
                 // IsCodeLengthValid later accepts.
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(0).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(1).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(2).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(3).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(4).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(5).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(6).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.RegularCodes(7).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.PanicCode"], num, null);
-                SimonXTValidation.ValidateLength((IObjectInstance)panel["SimonXT.SpecificCodes.ManagerCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(0).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(1).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(2).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(3).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(4).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(5).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(6).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(7).UserCodeCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.PanicCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.ManagerCode"], num, null);
                 return true;
             }
             return false;
@@ -543,7 +543,7 @@ namespace Validation
         private static bool IsSensorValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
             int num = 0;
-            IObjectInstance objectInstance = (IObjectInstance)panel["SimonXT.Sensors()"];
+            IObjectInstance objectInstance = panel["SimonXT.Sensors()"];
             if (objectInstance != null && objectInstance.IsArray)
             {
                 num = objectInstance.ObjectCount;
@@ -551,7 +551,7 @@ namespace Validation
             for (int i = 0; i < num; i++)
             {
                 string text = "SimonXT.Sensors().SensorID";
-                IObjectInstance objectInstance2 = (IObjectInstance)panel[text.Replace("()", "(" + i + ")")];
+                IObjectInstance objectInstance2 = panel[text.Replace("()", "(" + i + ")")];
                 // The third argument passed to StringValuesEqual here is true, unlike in the code
                 // comparisons.
                 if (obj.FullObjectID != objectInstance2.FullObjectID && CommonValidation.StringValuesEqual(obj, objectInstance2, true))
@@ -559,7 +559,7 @@ namespace Validation
                     if (showErrors)
                     {
                         // The error message names the parent sensors, not the ID fields.
-                        SimonXTValidation.ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), ((IObjectInstance)obj.Parent).Name, ((IObjectInstance)objectInstance2.Parent).Name));
+                        SimonXTValidation.ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.Parent.Name, objectInstance2.Parent.Name));
                     }
                     return false;
                 }
@@ -612,7 +612,7 @@ namespace Validation
             }
             if (obj.IsComplex)
             {
-                foreach (IObjectInstance obj2 in ((IObjectInstanceInfo)obj).Descendents)
+                foreach (IObjectInstance obj2 in obj.Descendents)
                 {
                     bool flag2 = SimonXTValidation.ValidateSensorText(panel, obj2, showErrors);
                     if (!flag2)
