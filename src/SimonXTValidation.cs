@@ -51,7 +51,7 @@ namespace Validation
                     // never returns false on its own.
                     SimonXTValidation.VerifyRanges(obj, panel, true);
                 }
-                else if (fullObjectName != null && fullObjectName == "SimonXT.HWIN1Output")
+                else if (fullObjectName == "SimonXT.HWIN1Output")
                 {
                     // Before revision 1.4 the output value 6 is refused. A revision such as 1.3.9
                     // fails this check, and 1.4 or 1.4.0 passes it.
@@ -67,7 +67,7 @@ namespace Validation
                         }
                     }
                 }
-                else if (fullObjectName != null && fullObjectName == "SimonXT.SpeakerLevel")
+                else if (fullObjectName == "SimonXT.SpeakerLevel")
                 {
                     // Before revision 1.5 a speaker level of 0 is refused.
                     if (SimonXTValidation.Revision.CompareTo(new Version(1, 5)) < 0)
@@ -203,14 +203,14 @@ namespace Validation
         /// </summary>
         public static void ValidateAccount(IPanelAccount panelAccount)
         {
-            IObjectInstance customerText = null;
-            customerText = panelAccount.Panel.PanelDetails["SimonXT.PanelVersion"];
-            customerText.Security.Uploadable = COMPONENT_SCOPE.NONE;
+            IObjectInstance field = null;
+            field = panelAccount.Panel.PanelDetails["SimonXT.PanelVersion"];
+            field.Security.Uploadable = COMPONENT_SCOPE.NONE;
             // If the call did not complete with an OEM challenge, both the phone and reporting
             // fields and the three numbered fields are hidden and locked.
             if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
-                string[] array = new string[]
+                string[] hiddenFields = new string[]
                 {
                     "50.110",
                     "50.20049.111",
@@ -226,30 +226,30 @@ namespace Validation
                     "SimonXT.ReportingChannels.PhoneMod4",
                     "SimonXT.PhoneLock"
                 };
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < hiddenFields.Length; i++)
                 {
-                    customerText = panelAccount.Panel.PanelDetails[array[i]];
-                    if (customerText != null)
+                    field = panelAccount.Panel.PanelDetails[hiddenFields[i]];
+                    if (field != null)
                     {
-                        customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
-                        customerText.Security.Editable = COMPONENT_SCOPE.NONE;
+                        field.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        field.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
             else if (panelAccount.PanelContacted)
             {
-                string[] array2 = new string[]
+                string[] readOnlyFields = new string[]
                 {
                     "50.110",
                     "50.20049.111",
                     "50.113"
                 };
-                for (int j = 0; j < array2.Length; j++)
+                for (int j = 0; j < readOnlyFields.Length; j++)
                 {
-                    customerText = panelAccount.Panel.PanelDetails[array2[j]];
-                    if (customerText != null)
+                    field = panelAccount.Panel.PanelDetails[readOnlyFields[j]];
+                    if (field != null)
                     {
-                        customerText.Security.Editable = COMPONENT_SCOPE.NONE;
+                        field.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -258,17 +258,17 @@ namespace Validation
             Version revision = CommonValidation.VersionTryParse(panelAccount.Panel.Type.Revision);
             if (revision.CompareTo(new Version(1, 4)) < 0)
             {
-                string[] array3 = new string[]
+                string[] pre14Fields = new string[]
                 {
                     "50.17"
                 };
-                for (int k = 0; k < array3.Length; k++)
+                for (int k = 0; k < pre14Fields.Length; k++)
                 {
-                    customerText = panelAccount.Panel.PanelDetails[array3[k]];
-                    if (customerText != null)
+                    field = panelAccount.Panel.PanelDetails[pre14Fields[k]];
+                    if (field != null)
                     {
-                        customerText.Security.Editable = COMPONENT_SCOPE.NONE;
-                        customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
+                        field.Security.Editable = COMPONENT_SCOPE.NONE;
+                        field.Security.Viewable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -276,41 +276,41 @@ namespace Validation
             // including, 1.7. For example, 1.4.5 shows it, 1.6 hides it, and 1.7 shows it.
             if (revision.CompareTo(new Version(1, 4, 5)) < 0 || (revision.CompareTo(new Version(1, 5)) >= 0 && revision.CompareTo(new Version(1, 7)) < 0))
             {
-                System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+                System.Collections.Generic.List<string> quickSupervisionFields = new System.Collections.Generic.List<string>();
                 // This loop assumes 40 sensor slots. The lookups in it have no null check, so
                 // every name must exist in PanelDetails.
                 for (int m = 0; m < 40; m++)
                 {
-                    list.Add("SimonXT.Sensors(" + m + ").QuickSupervision");
+                    quickSupervisionFields.Add("SimonXT.Sensors(" + m + ").QuickSupervision");
                 }
-                foreach (string current in list)
+                foreach (string fieldName in quickSupervisionFields)
                 {
-                    customerText = panelAccount.Panel.PanelDetails[current];
-                    customerText.Security.Editable = COMPONENT_SCOPE.NONE;
-                    customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    field = panelAccount.Panel.PanelDetails[fieldName];
+                    field.Security.Editable = COMPONENT_SCOPE.NONE;
+                    field.Security.Viewable = COMPONENT_SCOPE.NONE;
                 }
             }
             // From 1.5 onward, the light-control, latchkey, and per-sensor X10 fields are hidden.
             // The lookups here also have no null check.
             if (revision.CompareTo(new Version(1, 5)) >= 0)
             {
-                System.Collections.Generic.List<string> list2 = new System.Collections.Generic.List<string>();
-                list2.Add("SimonXT.ArmingLEDsShutdown");
-                list2.Add("SimonXT.LatchkeyTime");
-                list2.Add("SimonXT.LightControls");
-                list2.Add("SimonXT.LightControlUnits()");
-                list2.Add("SimonXT.SupervisoryProtest");
-                string text = "";
+                System.Collections.Generic.List<string> revision15Fields = new System.Collections.Generic.List<string>();
+                revision15Fields.Add("SimonXT.ArmingLEDsShutdown");
+                revision15Fields.Add("SimonXT.LatchkeyTime");
+                revision15Fields.Add("SimonXT.LightControls");
+                revision15Fields.Add("SimonXT.LightControlUnits()");
+                revision15Fields.Add("SimonXT.SupervisoryProtest");
+                string x10UnitName = "";
                 for (int n = 0; n < 40; n++)
                 {
-                    text = "SimonXT.Sensors(" + n + ").X10Unit";
-                    list2.Add(text);
+                    x10UnitName = "SimonXT.Sensors(" + n + ").X10Unit";
+                    revision15Fields.Add(x10UnitName);
                 }
-                foreach (string current2 in list2)
+                foreach (string fieldName in revision15Fields)
                 {
-                    customerText = panelAccount.Panel.PanelDetails[current2];
-                    customerText.Security.Editable = COMPONENT_SCOPE.NONE;
-                    customerText.Security.Viewable = COMPONENT_SCOPE.NONE;
+                    field = panelAccount.Panel.PanelDetails[fieldName];
+                    field.Security.Editable = COMPONENT_SCOPE.NONE;
+                    field.Security.Viewable = COMPONENT_SCOPE.NONE;
                 }
             }
         }
@@ -326,18 +326,18 @@ namespace Validation
             {
                 return;
             }
-            System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> codeNames = new System.Collections.Generic.List<string>();
             foreach (IUserRight userRight in oUserRights)
             {
                 if (userRight.ID == 71)
                 {
-                    list.Clear();
-                    list.Add("SimonXT.DownloaderCode");
-                    list.Add("SimonXT.SpecificCodes.DealerCode");
-                    list.Add("SimonXT.SpecificCodes.InstallerCode");
-                    for (int j = 0; j < list.Count; j++)
+                    codeNames.Clear();
+                    codeNames.Add("SimonXT.DownloaderCode");
+                    codeNames.Add("SimonXT.SpecificCodes.DealerCode");
+                    codeNames.Add("SimonXT.SpecificCodes.InstallerCode");
+                    for (int j = 0; j < codeNames.Count; j++)
                     {
-                        panelAccessCode = panelDetails[list[j]];
+                        panelAccessCode = panelDetails[codeNames[j]];
                         if (panelAccessCode != null)
                         {
                             panelAccessCode.Security.Viewable = COMPONENT_SCOPE.NONE;
@@ -360,7 +360,7 @@ namespace Validation
         /// </summary>
         private static bool IsCodeValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            string[] array = new string[]
+            string[] codeNames = new string[]
             {
                 "SimonXT.SpecificCodes.InstallerCode",
                 "SimonXT.SpecificCodes.DealerCode",
@@ -376,11 +376,9 @@ namespace Validation
                 "SimonXT.SpecificCodes.SystemMasterCode",
                 "SimonXT.SpecificCodes.ManagerCode"
             };
-            string[] array2 = array;
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < codeNames.Length; i++)
             {
-                string objectPath = array2[i];
-                IObjectInstance objectInstance = panel[objectPath];
+                IObjectInstance objectInstance = panel[codeNames[i]];
                 if (obj.FullObjectID != objectInstance.FullObjectID && CommonValidation.StringValuesEqual(obj, objectInstance))
                 {
                     if (showErrors)
@@ -407,7 +405,7 @@ namespace Validation
         /// </summary>
         private static bool AreSpecialCodesValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            string[] array = new string[]
+            string[] codeNames = new string[]
             {
                 "SimonXT.SpecificCodes.InstallerCode",
                 "SimonXT.SpecificCodes.DealerCode",
@@ -423,11 +421,9 @@ namespace Validation
                 "SimonXT.SpecificCodes.SystemMasterCode",
                 "SimonXT.SpecificCodes.ManagerCode"
             };
-            string[] array2 = array;
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < codeNames.Length; i++)
             {
-                string objectPath = array2[i];
-                IObjectInstance objectInstance = panel[objectPath];
+                IObjectInstance objectInstance = panel[codeNames[i]];
                 if (obj.FullObjectName != objectInstance.FullObjectName && (objectInstance.FullObjectName == "SimonXT.SpecificCodes.DealerCode" || objectInstance.FullObjectName == "SimonXT.SpecificCodes.InstallerCode"))
                 {
                     // When the other code is "4321" or empty, a match is allowed. For example, a
@@ -473,11 +469,11 @@ namespace Validation
             {
                 return true;
             }
-            string text = obj.Value.ToString();
+            string code = obj.Value.ToString();
             if (CommonValidation.IsNumeric(objectInstance.Value))
             {
-                int num = Convert.ToInt32(objectInstance.Value);
-                if (text.Length != num && text.Length > 0)
+                int requiredLength = Convert.ToInt32(objectInstance.Value);
+                if (code.Length != requiredLength && code.Length > 0)
                 {
                     return false;
                 }
@@ -491,30 +487,30 @@ namespace Validation
         /// </summary>
         private static bool ProcessCodeLengthChange(IObjectInstance obj, IPanelInstance panel)
         {
-            int num = 0;
+            int length = 0;
             if (MessageBox.Show(ResourceStrings.LoadString("EXISTING_ACCESSCODE_DELETE"), ResourceStrings.LoadString("CODELEN_WARNING"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
             {
-                num = Convert.ToInt32(obj.Value);
+                length = Convert.ToInt32(obj.Value);
                 // Installer and dealer codes that no longer fit are reset to the tail of "654321".
                 // Length 4 gives "4321", which is the value AreSpecialCodesValid tolerates. The
                 // code assumes a length from 0 to 6, since other lengths throw.
-                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.InstallerCode"], num, "654321".Substring(6 - num));
-                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.DealerCode"], num, "654321".Substring(6 - num));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.InstallerCode"], length, "654321".Substring(6 - length));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.DealerCode"], length, "654321".Substring(6 - length));
                 // A master code that no longer fits is reset to the head of "123456". Length 4
                 // gives "1234".
-                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.SystemMasterCode"], num, "123456".Substring(0, num));
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.SystemMasterCode"], length, "123456".Substring(0, length));
                 // User, panic and manager codes that no longer fit are cleared to null, which
                 // IsCodeLengthValid later accepts.
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(0).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(1).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(2).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(3).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(4).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(5).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(6).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(7).UserCodeCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.PanicCode"], num, null);
-                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.ManagerCode"], num, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(0).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(1).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(2).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(3).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(4).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(5).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(6).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.RegularCodes(7).UserCodeCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.PanicCode"], length, null);
+                SimonXTValidation.ValidateLength(panel["SimonXT.SpecificCodes.ManagerCode"], length, null);
                 return true;
             }
             return false;
@@ -542,24 +538,24 @@ namespace Validation
         /// </summary>
         private static bool IsSensorValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            int num = 0;
-            IObjectInstance objectInstance = panel["SimonXT.Sensors()"];
-            if (objectInstance != null && objectInstance.IsArray)
+            int sensorCount = 0;
+            IObjectInstance sensorArray = panel["SimonXT.Sensors()"];
+            if (sensorArray != null && sensorArray.IsArray)
             {
-                num = objectInstance.ObjectCount;
+                sensorCount = sensorArray.ObjectCount;
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < sensorCount; i++)
             {
-                string text = "SimonXT.Sensors().SensorID";
-                IObjectInstance objectInstance2 = panel[text.Replace("()", "(" + i + ")")];
+                string sensorIDPath = "SimonXT.Sensors().SensorID";
+                IObjectInstance otherSensorID = panel[sensorIDPath.Replace("()", "(" + i + ")")];
                 // The third argument passed to StringValuesEqual here is true, unlike in the code
                 // comparisons.
-                if (obj.FullObjectID != objectInstance2.FullObjectID && CommonValidation.StringValuesEqual(obj, objectInstance2, true))
+                if (obj.FullObjectID != otherSensorID.FullObjectID && CommonValidation.StringValuesEqual(obj, otherSensorID, true))
                 {
                     if (showErrors)
                     {
                         // The error message names the parent sensors, not the ID fields.
-                        SimonXTValidation.ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.Parent.Name, objectInstance2.Parent.Name));
+                        SimonXTValidation.ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.Parent.Name, otherSensorID.Parent.Name));
                     }
                     return false;
                 }
@@ -603,21 +599,19 @@ namespace Validation
             {
                 for (int i = 0; i < (obj as IObjectInstanceArray).Count; i++)
                 {
-                    bool flag = SimonXTValidation.ValidateSensorText(panel, (obj as IObjectInstanceArray)[i], showErrors);
-                    if (!flag)
+                    if (!SimonXTValidation.ValidateSensorText(panel, (obj as IObjectInstanceArray)[i], showErrors))
                     {
-                        return flag;
+                        return false;
                     }
                 }
             }
             if (obj.IsComplex)
             {
-                foreach (IObjectInstance obj2 in obj.Descendents)
+                foreach (IObjectInstance child in obj.Descendents)
                 {
-                    bool flag2 = SimonXTValidation.ValidateSensorText(panel, obj2, showErrors);
-                    if (!flag2)
+                    if (!SimonXTValidation.ValidateSensorText(panel, child, showErrors))
                     {
-                        return flag2;
+                        return false;
                     }
                 }
             }
