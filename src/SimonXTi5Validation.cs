@@ -217,9 +217,9 @@ namespace Validation
             // The panel version is never uploaded, whatever the account status.
             objRef.Security.Uploadable = COMPONENT_SCOPE.NONE;
 
-            // For any OemResult other than 0 or 1, all phone and reporting-channel settings are
-            // both hidden and locked.
-            if (panelAccount.OemResult != 0 && panelAccount.OemResult != 1)
+            // For any OemResult other than SUCCESS or NOMATCH, all phone and reporting-channel
+            // settings are both hidden and locked.
+            if (panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.SUCCESS && panelAccount.OemResult != OpenEarly.OPEN_EARLY_RESULT.NOMATCH)
             {
                 string[] strPhonesToModify = { "52.110", "52.20049.111", "52.113", "SimonXTi5.Phones.DownloaderPhone", "SimonXTi5.CSPhones(0).CSPhoneNumber", "SimonXTi5.CSPhones(1).CSPhoneNumber", "SimonXTi5.CSPhones(2).CSPhoneNumber", "SimonXTi5.CSPhones(3).CSPhoneNumber", "SimonXTi5.ReportingChannels.PhoneMod1", "SimonXTi5.ReportingChannels.PhoneMod2", "SimonXTi5.ReportingChannels.PhoneMod3", "SimonXTi5.ReportingChannels.PhoneMod4", "SimonXTi5.PhoneLock" };
 
@@ -235,7 +235,7 @@ namespace Validation
             }
             else
             {
-                // For OemResult 0 or 1, these three settings are only made read-only, and only
+                // For SUCCESS or NOMATCH, these three settings are only made read-only, and only
                 // once the panel has been contacted.
                 if (panelAccount.PanelContacted)
                 {
