@@ -509,18 +509,18 @@ namespace Validation
 
         static private bool IsScheduleAssignmentValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            IObjectInstance loadSensors = null;
+            IObjectInstance assignmentArray = null;
             string arrayNameFound = obj.FullObjectName;
             int brackIndex = obj.FullObjectName.IndexOf("(");
             arrayNameFound = obj.FullObjectName.Substring(0, brackIndex) + "()";
 
             int countArray = 0;
-            loadSensors = panel[arrayNameFound];
+            assignmentArray = panel[arrayNameFound];
 
-            if (loadSensors != null)
+            if (assignmentArray != null)
             {
-                if (loadSensors.IsArray)
-                    countArray = loadSensors.ObjectCount;
+                if (assignmentArray.IsArray)
+                    countArray = assignmentArray.ObjectCount;
             }
 
             int closeBrackIndex = obj.FullObjectName.IndexOf(")");
@@ -547,12 +547,12 @@ namespace Validation
 
                     int countArray2 = 0;
 
-                    loadSensors = panel[arrayNameFound];
+                    assignmentArray = panel[arrayNameFound];
 
-                    if (loadSensors != null)
+                    if (assignmentArray != null)
                     {
-                        if (loadSensors.IsArray)
-                            countArray2 = loadSensors.ObjectCount;
+                        if (assignmentArray.IsArray)
+                            countArray2 = assignmentArray.ObjectCount;
                     }
 
 

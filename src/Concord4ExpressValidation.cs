@@ -402,13 +402,13 @@ namespace Validation
             if (panelDetails == null)
                 return;
 
-            ArrayList o5060Objects = new ArrayList();
+            ArrayList lockedObjects = new ArrayList();
 
-            o5060Objects.Add("Concord4Express.PartitionPhoneOptions(1).PartitionPhoneOptionsLineFailDelay");
-            o5060Objects.Add("Concord4Express.PartitionPhoneOptions(2).PartitionPhoneOptionsLineFailDelay");
-            o5060Objects.Add("Concord4Express.PartitionPhoneOptions(3).PartitionPhoneOptionsLineFailDelay");
-            o5060Objects.Add("Concord4Express.PartitionPhoneOptions(4).PartitionPhoneOptionsLineFailDelay");
-            o5060Objects.Add("Concord4Express.PartitionPhoneOptions(5).PartitionPhoneOptionsLineFailDelay");
+            lockedObjects.Add("Concord4Express.PartitionPhoneOptions(1).PartitionPhoneOptionsLineFailDelay");
+            lockedObjects.Add("Concord4Express.PartitionPhoneOptions(2).PartitionPhoneOptionsLineFailDelay");
+            lockedObjects.Add("Concord4Express.PartitionPhoneOptions(3).PartitionPhoneOptionsLineFailDelay");
+            lockedObjects.Add("Concord4Express.PartitionPhoneOptions(4).PartitionPhoneOptionsLineFailDelay");
+            lockedObjects.Add("Concord4Express.PartitionPhoneOptions(5).PartitionPhoneOptionsLineFailDelay");
          
             oObjInstance = panelDetails["Concord4Express.SnapCard.SnapCardType"];
             if (oObjInstance != null)
@@ -416,14 +416,14 @@ namespace Validation
                 // Snap card type 8 adds two output options to the hidden list.
                 if ((byte)oObjInstance.Value == 8)
                 {
-                    o5060Objects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(2)");
-                    o5060Objects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(3)");
+                    lockedObjects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(2)");
+                    lockedObjects.Add("Concord4Express.SnapCard.SnapcardOutputOptions(3)");
                 }
             }
 
-            foreach (string obj5060 in o5060Objects)
+            foreach (string objectName in lockedObjects)
             {
-                oObjInstance = panelDetails[obj5060];
+                oObjInstance = panelDetails[objectName];
                 if (oObjInstance != null)
                 {
                     oObjInstance.Security.Viewable = PanelDefinition.COMPONENT_SCOPE.NONE;
@@ -440,14 +440,14 @@ namespace Validation
                 // and dealer codes. The list is reused, so it no longer holds the earlier entries.
                 if (userRight.ID == 71)
                 {
-                   o5060Objects.Clear();
-                   o5060Objects.Add("Concord4Express.GlobalSecurity.DownloaderCode");
-                   o5060Objects.Add("Concord4Express.GlobalSecurity.InstallerCode");
-                   o5060Objects.Add("Concord4Express.GlobalSecurity.DealerCode");
+                   lockedObjects.Clear();
+                   lockedObjects.Add("Concord4Express.GlobalSecurity.DownloaderCode");
+                   lockedObjects.Add("Concord4Express.GlobalSecurity.InstallerCode");
+                   lockedObjects.Add("Concord4Express.GlobalSecurity.DealerCode");
 
-                    for (int index = 0; index < o5060Objects.Count; index++)
+                    for (int index = 0; index < lockedObjects.Count; index++)
                     {
-                        oObjInstance = panelDetails[(String)o5060Objects[index]];
+                        oObjInstance = panelDetails[(String)lockedObjects[index]];
                         if (oObjInstance != null)
                         {
                             oObjInstance.Security.Viewable = PanelDefinition.COMPONENT_SCOPE.NONE;

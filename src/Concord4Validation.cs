@@ -81,12 +81,12 @@ namespace Validation
                             return IsSensorValid(obj, panel, showErrors);
                         else
                         {
-                            System.Globalization.CultureInfo x = new CultureInfo("en-US");
-                            x.NumberFormat.NumberDecimalSeparator = ".";
+                            System.Globalization.CultureInfo culture = new CultureInfo("en-US");
+                            culture.NumberFormat.NumberDecimalSeparator = ".";
                             // The version is parsed with an en-US culture and "." as separator, so
                             // "4.7" reads the same on machines that use a comma. Before 4.7 no
                             // sensor group limit is applied here.
-                            if (Convert.ToDouble(panel["Concord4.PanelVersion"].Value, x) >= 4.7)
+                            if (Convert.ToDouble(panel["Concord4.PanelVersion"].Value, culture) >= 4.7)
                             {
                                 // Validate the panel revision supports the sensor groups
                                 if (obj.FullObjectName.EndsWith(").SensorGroup"))

@@ -228,13 +228,13 @@ namespace Validation
         private static bool IsUniqueFromUserCodes(PanelDefinition.IObjectInstance obj, PanelDefinition.IPanelInstance panel, bool showErrors)
         {
             int iUserCodesObjCount = 0;
-            PanelDefinition.IObjectInstance oDuressCodeInstance = panel["ConcordExpress.RegularCodes()"];
+            PanelDefinition.IObjectInstance oUserCodeInstance = panel["ConcordExpress.RegularCodes()"];
 
-            if (oDuressCodeInstance != null)
+            if (oUserCodeInstance != null)
             {
-                if (oDuressCodeInstance.IsArray)
+                if (oUserCodeInstance.IsArray)
                 {
-                    iUserCodesObjCount = oDuressCodeInstance.ObjectCount;
+                    iUserCodesObjCount = oUserCodeInstance.ObjectCount;
                 }
             }
 
@@ -254,13 +254,13 @@ namespace Validation
                 // user codes the paths RegularCodes(0).UserCode to RegularCodes(2).UserCode are
                 // read. The element count comes from the array object, and each element is then
                 // looked up by its indexed path.
-                oDuressCodeInstance = panel[strCodeID.Replace("()", "(" + iCounter + ")")];
+                oUserCodeInstance = panel[strCodeID.Replace("()", "(" + iCounter + ")")];
 
-                if ((obj.FullObjectID != oDuressCodeInstance.FullObjectID) && (CommonValidation.StringValuesEqual(obj, oDuressCodeInstance)))
+                if ((obj.FullObjectID != oUserCodeInstance.FullObjectID) && (CommonValidation.StringValuesEqual(obj, oUserCodeInstance)))
                 {
                     if (showErrors)
                     {
-                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), strFriendlyName, oDuressCodeInstance.Parent.Name));
+                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), strFriendlyName, oUserCodeInstance.Parent.Name));
                     }
                     return false;
                 }

@@ -618,14 +618,14 @@ namespace Validation
             // The first index in the name is taken as the current entry, e.g.
             // "PartitionScheduleAssignments(1)..." gives 1. Convert.ToInt32 throws if that text is
             // not a number.
-            int schedule_current = Convert.ToInt32(obj.FullObjectName.Substring(startIndex + 1, endIndex - startIndex - 1));
+            int partition_current = Convert.ToInt32(obj.FullObjectName.Substring(startIndex + 1, endIndex - startIndex - 1));
 
             // Check other partitions
             for (int partition = 0; partition < objectCount; partition++)
             {
                 // The entry being edited is skipped, so only the other entries are searched for
                 // the same schedule set to true.
-                if (partition != schedule_current)
+                if (partition != partition_current)
                 {
                     int startPos2 = obj.FullObjectName.Substring(endIndex + 1).IndexOf("(");
                     int endPos2 = obj.FullObjectName.Substring(endIndex + 1).IndexOf(")");

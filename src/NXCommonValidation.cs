@@ -102,12 +102,12 @@ namespace Validation
 
 			System.Collections.ArrayList propNamesToBeClosed = new System.Collections.ArrayList();
 
-			foreach (IUserRight obj  in oUserRights)
+			foreach (IUserRight userRight in oUserRights)
 			{
 				// Holders of right 71 lose both view and edit access to the program code and the
 				// download code; the list is rebuilt on each match, so duplicate rights give the
 				// same result.
-				if (obj.ID == 71)
+				if (userRight.ID == 71)
 				{
 					propNamesToBeClosed.Clear();
 					

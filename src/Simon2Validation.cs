@@ -43,11 +43,11 @@ namespace Validation
 
         public static void ValidateAccount(IPanelAccount panelAccount)
         {
-            IObjectInstance transThreshold = null;
+            IObjectInstance property = null;
 
             // The panel version is never uploaded, whether or not the panel has been contacted.
-            transThreshold = panelAccount.Panel.PanelDetails["Simon2x.PanelVersion"];
-            transThreshold.Security.Uploadable = COMPONENT_SCOPE.NONE;
+            property = panelAccount.Panel.PanelDetails["Simon2x.PanelVersion"];
+            property.Security.Uploadable = COMPONENT_SCOPE.NONE;
             // Once the panel has been contacted, the listed settings can no longer be edited;
             // names not found are skipped.
             if (panelAccount.PanelContacted)
@@ -55,10 +55,10 @@ namespace Validation
                 string[] properties = { "1.67", "1.68", "1.40" };
                 for (int propertyIndex = 0; propertyIndex < properties.Length; propertyIndex++)
                 {
-                    transThreshold = panelAccount.Panel.PanelDetails[properties[propertyIndex]];
-                    if (transThreshold != null)
+                    property = panelAccount.Panel.PanelDetails[properties[propertyIndex]];
+                    if (property != null)
                     {
-                        transThreshold.Security.Editable = COMPONENT_SCOPE.NONE;
+                        property.Security.Editable = COMPONENT_SCOPE.NONE;
                     }
                 }
             }
@@ -67,7 +67,7 @@ namespace Validation
 
         public static void LimitPropertyAccess(IPanelInstance panelDetails, EDUIWorkflowInterfaces.IUserRights oUserRights)
         {
-            IObjectInstance transThreshold = null;
+            IObjectInstance property = null;
 
             //If we don't have panel Details don't do anything
             if (panelDetails == null)
@@ -77,11 +77,11 @@ namespace Validation
 
             ArrayList PropertiesToLimit = new ArrayList();
 
-            foreach (IUserRight urSetCPItem1 in oUserRights)
+            foreach (IUserRight userRight in oUserRights)
             {
                 // Right 71 hides and locks the special codes. The list is cleared before each
                 // fill, so several matching rights never add duplicates.
-                if (urSetCPItem1.ID == 71)
+                if (userRight.ID == 71)
                 {
                     PropertiesToLimit.Clear();
                     PropertiesToLimit.Add("Simon2x.DLCode");
@@ -90,11 +90,11 @@ namespace Validation
 
                     for (int i = 0; i < PropertiesToLimit.Count; i++)
                     {
-                        transThreshold = panelDetails[PropertiesToLimit[i] as string];
-                        if (transThreshold != null)
+                        property = panelDetails[PropertiesToLimit[i] as string];
+                        if (property != null)
                         {
-                            transThreshold.Security.Viewable = COMPONENT_SCOPE.NONE;
-                            transThreshold.Security.Editable = COMPONENT_SCOPE.NONE;
+                            property.Security.Viewable = COMPONENT_SCOPE.NONE;
+                            property.Security.Editable = COMPONENT_SCOPE.NONE;
                         }
                     }
                 }

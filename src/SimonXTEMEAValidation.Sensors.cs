@@ -13,7 +13,7 @@ namespace Validation
         
         #region Utilities
 
-        #region Sounders
+        #region Sensors
 
         /// <summary>
         /// Returns false at the first other sensor whose SensorID equals obj's while setting
@@ -24,19 +24,19 @@ namespace Validation
         {
             // Stays 0 when the sensor list is missing or not an array, so the loop is skipped and
             // the sensor counts as valid.
-            int soundersCount = 0;
+            int sensorCount = 0;
 
             IObjectInstance fullObjList = panel["SimonXTEMEA.Sensors()"];
             if (fullObjList != null && fullObjList.IsArray)
             {
-                soundersCount = fullObjList.ObjectCount;
+                sensorCount = fullObjList.ObjectCount;
             }
 
-            for (int i = 0; i < soundersCount; i++)
+            for (int i = 0; i < sensorCount; i++)
             {
                 IObjectInstance currentObj;
-                string arrayElemntString = @"SimonXTEMEA.Sensors().SensorID";
-                currentObj = panel[arrayElemntString.Replace("()", "(" + i + ")")];       //Get the i th object
+                string arrayElementString = @"SimonXTEMEA.Sensors().SensorID";
+                currentObj = panel[arrayElementString.Replace("()", "(" + i + ")")];       //Get the i th object
                 // Comparing FullObjectID skips obj itself, so a sensor never clashes with its own
                 // ID.
                 if (obj.FullObjectID != currentObj.FullObjectID && CommonValidation.StringValuesEqual(obj, currentObj, true) && panel["51.38.295"].StringValue == "False")
@@ -51,7 +51,7 @@ namespace Validation
 
             return true;
         }
-       #endregion Sounders
+       #endregion Sensors
 
         #endregion Utilities
 

@@ -157,7 +157,7 @@ namespace Validation
         /// </summary>
         private static bool IsCodeValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            IObjectInstance table;
+            IObjectInstance codeObject;
 
             var lstCodes = new List<String>
             {
@@ -177,15 +177,15 @@ namespace Validation
 
             foreach (var item in lstCodes)
             {
-                table = panel[item];
+                codeObject = panel[item];
                 // The entry whose FullObjectID equals obj's is skipped, so a code is never
                 // reported as clashing with itself. Every entry in the list must resolve in the
-                // panel, because table is dereferenced without a null check.
-                if ((obj.FullObjectID != table.FullObjectID) && CommonValidation.StringValuesEqual(obj, table))
+                // panel, because codeObject is dereferenced without a null check.
+                if ((obj.FullObjectID != codeObject.FullObjectID) && CommonValidation.StringValuesEqual(obj, codeObject))
                 {
                     if (showErrors)
                     {
-                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, codeObject.FullName));
                     }
                     return false;
                 }
@@ -209,7 +209,7 @@ namespace Validation
         /// </summary>
         private static bool AreSpecialCodesValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
         {
-            IObjectInstance table;
+            IObjectInstance codeObject;
 
             var lstCodes = new List<string>
             {
@@ -229,30 +229,30 @@ namespace Validation
 
             foreach (var item in lstCodes)
             {
-                table = panel[item];
+                codeObject = panel[item];
                 // Dealer and installer entries are matched by FullObjectName, while every other
                 // entry is skipped by FullObjectID. When obj is itself the dealer or installer
                 // code, its own entry drops into the else-if branch and the ID check skips it
                 // there.
-                if ((obj.FullObjectName != table.FullObjectName) && ((table.FullObjectName == "SimonXTEMEA.SpecificCodes.DealerCode") | (table.FullObjectName == "SimonXTEMEA.SpecificCodes.InstallerCode")))
+                if ((obj.FullObjectName != codeObject.FullObjectName) && ((codeObject.FullObjectName == "SimonXTEMEA.SpecificCodes.DealerCode") | (codeObject.FullObjectName == "SimonXTEMEA.SpecificCodes.InstallerCode")))
                 {
                     // Dealer and installer codes are only reported as duplicates when the other
                     // code is neither "4321" nor empty, so another code may match a dealer or
                     // installer code still at "4321" or blank.
-                    if (CommonValidation.StringValuesEqual(obj, table) && (Convert.ToString(table.Value) != "4321" && Convert.ToString(table.Value) != ""))
+                    if (CommonValidation.StringValuesEqual(obj, codeObject) && (Convert.ToString(codeObject.Value) != "4321" && Convert.ToString(codeObject.Value) != ""))
                     {
                         if (showErrors)
                         {
-                            ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                            ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, codeObject.FullName));
                         }
                         return false;
                     }
                 }
-                else if ((obj.FullObjectID != table.FullObjectID) && CommonValidation.StringValuesEqual(obj, table))
+                else if ((obj.FullObjectID != codeObject.FullObjectID) && CommonValidation.StringValuesEqual(obj, codeObject))
                 {
                     if (showErrors)
                     {
-                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, table.FullName));
+                        ShowErrorMessage(string.Format(EDUIRes.ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.FullName, codeObject.FullName));
                     }
                     return false;
                 }
@@ -276,8 +276,8 @@ namespace Validation
         /// </summary>
         private static bool IsCodeLengthValid(IObjectInstance obj, IPanelInstance paneldetails)
         {
-            IObjectInstance table = paneldetails["SimonXTEMEA.SpecificCodes.AccessCodeLength"];
-            string confirmed;
+            IObjectInstance codeLength = paneldetails["SimonXTEMEA.SpecificCodes.AccessCodeLength"];
+            string code;
 
             // A null value has nothing to measure and is accepted.
             if (obj.Value == null)
@@ -286,19 +286,19 @@ namespace Validation
             }
             else
             {
-                confirmed = obj.Value.ToString();
+                code = obj.Value.ToString();
             }
 
             // When the configured length is not numeric, no length rule is enforced and any code
             // passes.
-            if (CommonValidation.IsNumeric(table.Value))
+            if (CommonValidation.IsNumeric(codeLength.Value))
             {
-                int requiredLength = Convert.ToInt32(table.Value);
+                int requiredLength = Convert.ToInt32(codeLength.Value);
 
                 // An empty value passes, so a code that has not been set is not rejected for
                 // length. With a required length of 4, "123" and "12345" fail while "1234" and ""
                 // pass.
-                if (confirmed.Length != requiredLength && confirmed.Length > 0)
+                if (code.Length != requiredLength && code.Length > 0)
                 {
                     return false;
                 }
