@@ -1,78 +1,116 @@
 using System;
-using System.Windows.Forms;
-using EDUIWorkflowInterfaces;
 using PanelDefinition;
-using EDUIRes;
+using EDUIWorkflowInterfaces;
 
 namespace Validation
 {
-	/// <summary>
-	/// This class holdes all of the validation functions for this workflow.
-	/// </summary>
-	internal partial class Simon3v5Validation
-	{
-
-        public static string PanelTypeID
-        {
-            get { return "91"; }
-        }
-
+    partial class Simon3v5Validation
+    {
         /// <summary>
-        /// Codes and sensor IDs are checked for clashes; every other setting goes to VerifyRanges,
-        /// which corrects the related settings in place, and is accepted.
+        /// Both sides of each pair are handled, so editing either the switch or the limited value
+        /// pulls the value back into range. Convert.ToByte throws if a value is outside 0 to 255 or
+        /// is not numeric.
         /// </summary>
-        public static bool Validate(IObjectInstance obj, IPanelInstance panel, bool showErrors)
+        static void VerifyRanges(IObjectInstance obj, IPanelInstance panel)
         {
+            IObjectInstance o;
             switch (obj.FullObjectName)
             {
-                case "Simon3V5.RegularCodes(0).UserCodeCode":
-                case "Simon3V5.RegularCodes(1).UserCodeCode":
-                case "Simon3V5.RegularCodes(2).UserCodeCode":
-                case "Simon3V5.RegularCodes(3).UserCodeCode":
-                case "Simon3V5.RegularCodes(4).UserCodeCode":
-                case "Simon3V5.SpecificCodes.PanicCode":
-                case "Simon3V5.SpecificCodes.SystemMasterCode":
-                    return IsCodeValid(obj, panel, showErrors);
-                case "Simon3V5.DealerCode":
-                case "Simon3V5.InstallerCode":
-                    return AreSpecialCodesValid(obj, panel, showErrors);
-            }
-            if (obj.FullObjectName.StartsWith("Simon3V5.Sensors(") && obj.FullObjectName.EndsWith(").SensorID"))
-                return IsSensorValid(obj, panel, showErrors);
-            VerifyRanges(obj, panel);
-            return true;
-        }
-
-        /// <summary>
-        /// Rejects obj if another sensor on the panel has an equal SensorID string. Returns true
-        /// when the sensor array is missing or empty.
-        /// </summary>
-        private static bool IsSensorValid(IObjectInstance obj, IPanelInstance panel, bool showErrors)
-        {
-            int sensorCount = 0;
-            IObjectInstance tmpObj = panel["Simon3V5.Sensors()"];
-            if (tmpObj != null && tmpObj.IsArray)
-            {
-                sensorCount = tmpObj.ObjectCount;
-            }
-            for (int i = 0; i < sensorCount; i++)
-            {
-                string objID = "Simon3V5.Sensors().SensorID";
-                IObjectInstance tObj = panel[objID.Replace("()", "(" + i + ")")];
-                // Comparing FullObjectID skips obj's own slot, so a sensor never clashes with
-                // itself.
-                if ((obj.FullObjectID != tObj.FullObjectID) && (CommonValidation.StringValuesEqual(obj, tObj, true)))
-                {
-                    if (showErrors)
+                case ("Simon3V5.SIALimits"):
+                    // Values are only raised to the minimums. Turning SIALimits off never restores
+                    // earlier values.
+                    if (Convert.ToBoolean(obj.Value) == true)
                     {
-                        // The message names both parent sensors, obj first, then the clashing one.
-                        ShowErrorMessage(string.Format(ResourceStrings.LoadString("CANNOT_SAME_AS"), obj.Parent.Name, tObj.Parent.Name));
+                        o = panel["Simon3V5.EntryDelay"];
+                        if (Convert.ToByte(o.Value) < (30))
+                        {
+                            o.Value = Convert.ToByte(30);
+                        }
+                        o = panel["Simon3V5.ExitDelay"];
+                        if (Convert.ToByte(o.Value) < (45))
+                        {
+                            o.Value = Convert.ToByte(45);
+                        }
+                        o = panel["Simon3V5.DialerDelay"];
+                        if (Convert.ToByte(o.Value) < (15))
+                        {
+                            o.Value = Convert.ToByte(15);
+                            // Nothing else in this case would need to run after raising to 15,
+                            // because 15 is already within the upper limit of 45.
+                            break;
+                        }
+                        if (Convert.ToByte(o.Value) > (45))
+                        {
+                            o.Value = Convert.ToByte(45);
+                        }
                     }
-                    return false;
-                }
+                    break;
+                case ("Simon3V5.EntryDelay"):
+                    o = panel["Simon3V5.SIALimits"];
+                    if (Convert.ToBoolean(o.Value) == true)
+                    {
+                        if (Convert.ToByte(obj.Value) < (30))
+                        {
+                            obj.Value = Convert.ToByte(30);
+                        }
+                    }
+                    break;
+                case ("Simon3V5.ExitDelay"):
+                    o = panel["Simon3V5.SIALimits"];
+                    if (Convert.ToBoolean(o.Value) == true)
+                    {
+                        if (Convert.ToByte(obj.Value) < (45))
+                        {
+                            obj.Value = Convert.ToByte(45);
+                        }
+                    }
+                    break;
+                case ("Simon3V5.DialerDelay"):
+                    o = panel["Simon3V5.SIALimits"];
+                    if (Convert.ToBoolean(o.Value) == true)
+                    {
+                        // DialerDelay must stay within 15 to 45. For example, 10 becomes 15 and 60
+                        // becomes 45.
+                        if (Convert.ToByte(obj.Value) < (15))
+                        {
+                            obj.Value = Convert.ToByte(15);
+                        }
+                        else
+                        {
+                            if (Convert.ToByte(obj.Value) > (45))
+                            {
+                                obj.Value = Convert.ToByte(45);
+                            }
+                        }
+                    }
+                    break;
+                case ("Simon3V5.EuropeanCompliance"):
+                    o = panel["Simon3V5.SirenTimeout"];
+                    // Any EuropeanCompliance value other than 255 turns on the siren limit; 255
+                    // leaves SirenTimeout untouched.
+                    if (Convert.ToByte(obj.Value) != (255))
+                    {
+                        if (Convert.ToByte(o.Value) > (15))
+                        {
+                            // An out-of-range timeout drops to 4, not to the limit of 15. For
+                            // example, 20 becomes 4, while 15 stays 15.
+                            o.Value = Convert.ToByte(4);
+                        }
+                    }
+                    break;
+                case ("Simon3V5.SirenTimeout"):
+                    o = panel["Simon3V5.EuropeanCompliance"];
+                    if (Convert.ToByte(o.Value) != (255))
+                    {
+                        if (Convert.ToByte(obj.Value) > (15))
+                        {
+                            // Same rule as the EuropeanCompliance case, so the result does not
+                            // depend on which of the two settings changed.
+                            obj.Value = Convert.ToByte(4);
+                        }
+                    }
+                    break;
             }
-            return true;
         }
-	}
-
+    }
 }
