@@ -144,17 +144,17 @@ namespace Validation
                         // left as they are when the option is later turned off; only editing is
                         // re-enabled.
                         otherObj.Children["20127"].Value = true;
-                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.NONE);
+                        otherObj.Children["20127"].Security.Editable = COMPONENT_SCOPE.NONE;
                     }
 
                     IObjectInstance otherInstance = panel["70.20201.20504"];
                     otherInstance.Value = true;
-                    otherInstance.Security.Editable = (COMPONENT_SCOPE.NONE);
+                    otherInstance.Security.Editable = COMPONENT_SCOPE.NONE;
 
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20039()"])
                     {
                         otherObj.Children["20044"].Value = true;
-                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.NONE);
+                        otherObj.Children["20044"].Security.Editable = COMPONENT_SCOPE.NONE;
                     }
 
                     otherInstance = panel["70.20204.20122"];
@@ -167,15 +167,15 @@ namespace Validation
                     // Do not enforce SIA Protocol settings
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20124()"])
                     {
-                        otherObj.Children["20127"].Security.Editable = (COMPONENT_SCOPE.FULL);
+                        otherObj.Children["20127"].Security.Editable = COMPONENT_SCOPE.FULL;
                     }
 
                     IObjectInstance otherInstance = panel["70.20201.20504"];
-                    otherInstance.Security.Editable = (COMPONENT_SCOPE.FULL);
+                    otherInstance.Security.Editable = COMPONENT_SCOPE.FULL;
 
                     foreach (IObjectInstance otherObj in (IObjectInstanceArray)panel["70.20039()"])
                     {
-                        otherObj.Children["20044"].Security.Editable = (COMPONENT_SCOPE.FULL);
+                        otherObj.Children["20044"].Security.Editable = COMPONENT_SCOPE.FULL;
                     }
                 }
             }
